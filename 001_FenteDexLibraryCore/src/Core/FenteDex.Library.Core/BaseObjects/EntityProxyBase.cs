@@ -1,0 +1,7 @@
+using FenteDex.Library.Interfaces;
+
+namespace FenteDex.Library.BaseObjects;
+
+public class EntityProxyBase : IEntityProxyBase
+{
+}

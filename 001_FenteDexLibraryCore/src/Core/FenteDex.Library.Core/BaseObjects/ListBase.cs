@@ -1,0 +1,6 @@
+using FenteDex.Library.Interfaces;
+
+namespace FenteDex.Library.BaseObjects;
+
+public abstract class ListBase : IListBase
+{}

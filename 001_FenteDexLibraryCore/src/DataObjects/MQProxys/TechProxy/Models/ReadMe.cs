@@ -1,0 +1,13 @@
+using FenteDex.Library.Helpers;
+
+namespace FenteDex.Library.DataObjects.MQProxys
+{
+    enum enum_ReadMe
+    {
+        Inicio,
+        Progresso,
+        Finalizado,
+        Nenhum
+    }
+
+}

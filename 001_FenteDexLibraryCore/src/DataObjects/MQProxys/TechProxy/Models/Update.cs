@@ -1,0 +1,8 @@
+namespace FenteDex.Library.DataObjects.MQProxys
+{
+    public enum eUpdateInfo
+    {
+        Server,
+        Client
+    }
+}

@@ -1,0 +1,9 @@
+namespace FenteDex.Library.Enumerations
+{
+    public enum AlignmentEnum
+    {
+        Center,
+        Left,
+        Right
+    };
+}

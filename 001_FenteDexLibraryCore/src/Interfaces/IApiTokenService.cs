@@ -1,0 +1,7 @@
+namespace FenteDex.Library.Interfaces
+{
+    public interface IApiTokenService
+    {
+        string GetAcessToken(string scope);
+    }
+}

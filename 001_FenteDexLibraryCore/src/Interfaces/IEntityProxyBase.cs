@@ -1,0 +1,9 @@
+using FenteDex.Library.BaseObjects;
+
+namespace FenteDex.Library.Interfaces
+{
+    public interface IEntityProxyBase
+    {
+        EntityBase ToEntity();
+    }
+}

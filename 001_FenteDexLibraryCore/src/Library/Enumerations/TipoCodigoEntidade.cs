@@ -1,0 +1,9 @@
+namespace FenteDex.Library.Enumerations
+{
+    public enum TipoCodigoEntidade
+    {
+        CPF,
+        CNPJ,
+        Nenhum
+    }
+}

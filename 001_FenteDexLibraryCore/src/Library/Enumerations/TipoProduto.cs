@@ -1,0 +1,10 @@
+namespace FenteDex.Library.Enumerations
+{
+    public enum TipoProduto
+    {
+        Todos,
+        FichaTecnica,
+        Grade,
+        Insumo
+    }
+}

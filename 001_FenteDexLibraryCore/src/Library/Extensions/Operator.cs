@@ -1,0 +1,8 @@
+namespace FenteDex.Library.Extensions
+{
+    public enum Operator
+    {
+        And,
+        Or
+    }
+}

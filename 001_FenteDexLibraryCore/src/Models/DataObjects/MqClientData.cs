@@ -1,0 +1,8 @@
+namespace FenteDex.Library.DataObjects
+{
+    public class MqClientData 
+    {
+        public string? Id { get; set; }
+        public string? Connectionid { get; set; }
+    }
+}

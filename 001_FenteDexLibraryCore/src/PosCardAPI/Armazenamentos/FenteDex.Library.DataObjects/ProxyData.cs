@@ -1,0 +1,9 @@
+namespace FenteDex.Library.DataObjects;
+
+public class ProxyData
+{
+
+    public string? Uri { get; set; }
+    public string? UserName { get; set; }
+    public string? UserPwd { get; set; }
+}

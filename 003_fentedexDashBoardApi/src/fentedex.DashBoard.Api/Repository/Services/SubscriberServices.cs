@@ -1,0 +1,93 @@
+using Hangfire;
+using Hangfire.Server;
+using Microsoft.Extensions.DependencyInjection;
+using NLog;
+using Virtue.DashBoard.Api.Hub;
+using System;
+using System.Threading.Tasks;
+using FenteDex.Library.DataObjects.DataTrack;
+using FenteDex.Library.Interfaces;
+using FenteDex.DashBoard.Api.Model;
+
+namespace FenteDex.DashBoard.Api.Repository.Services
+{
+    /// <summary>
+    /// Esta classe é usada pelo node para atualizar conforme chamadas do websocket para atualizar
+    /// Todo os dados no banco de dados local
+    /// </summary>
+    public class SubscriberServices
+    {
+        #region Constructors
+
+        public SubscriberServices(IServiceScopeFactory scopefactory)
+        {
+            _logger = LogManager.GetLogger(this.GetType().FullName);
+            _serviceProvider = scopefactory.CreateScope().ServiceProvider;
+            _sessionInfo = _serviceProvider.GetService<ISessionInfo>();
+        }
+
+        #endregion Constructors
+
+        #region Fields
+
+        private readonly Logger _logger;
+        private readonly ISessionInfo _sessionInfo;
+        private readonly IServiceProvider _serviceProvider;
+
+        #endregion Fields
+
+        #region Methods
+
+        [AutomaticRetry(Attempts = 0)]
+        public async Task ImReady(PerformContext context)
+        {
+            try
+            {
+                var tennatConfig = _sessionInfo.AppConfig?.Tenant;
+                if (tennatConfig == null)
+                {
+                    var ex = new InvalidOperationException("Configurações do aplicativo não encontradas!" );
+                    throw ex;
+                }
+                if (tennatConfig.IntegracaoConfig == null)
+                {
+                    var ex = new InvalidOperationException("Configurações do aplicativo não encontradas!" );
+                    throw ex;
+                }
+                if (string.IsNullOrEmpty(tennatConfig.IntegracaoConfig.SubscriberId))
+                {
+                    var ex = new InvalidOperationException("Configurações do aplicativo não encontradas!" );
+                    throw ex;
+                }
+
+                await HubListner.Instance.WaitForConnectionAsync();
+
+                SubscriberInfo subscriberInfo = new SubscriberInfo()
+                {
+                    Id = tennatConfig.IntegracaoConfig.SubscriberId,
+                    ChaveAutorizacao = tennatConfig.ChaveAutorizacao,
+                    PublisherId = tennatConfig.IntegracaoConfig.PublisherId,
+                    Tipo = tennatConfig.IntegracaoConfig.Tipo,
+                    QueryFilters = $"{"{empresaid}"}:{tennatConfig.IntegracaoConfig.SubscriberId}",
+                    TenantId = tennatConfig.Id
+                };
+
+                try
+                {
+                    HubListner.Instance.SubscriberReady(subscriberInfo);
+                }
+                catch (Exception ex)
+                {
+                    _logger.Error(ex);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                _logger.Error(ex);
+            }
+        }
+
+        #endregion Methods
+    }
+}
