@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 
 namespace FenteDex.Library.Extensions;
 
@@ -49,5 +50,25 @@ public static class ObjectExtensions
         }
         return true;
     }
-
+    public static string GetTypeName(this Type type)
+    {
+        var nullable = Nullable.GetUnderlyingType(type);
+        return nullable != null ? nullable.Name + "?" : type.Name;
+    }
+    public static PropertyInfo GetProperty(this object value, string name)
+    {
+        return value.GetType().GetProperty(name);
+    }
+    public static object GetPropertyValue(this object value, string name)
+    {
+        return value.GetProperty(name)?.GetValue(value);
+    }
+    public static PropertyInfo[] GetProperties(this object value)
+    {
+        return value.GetType().GetProperties();
+    }
+    public static string StringJoin(this object[] values, string separator)
+    {
+        return string.Join(separator, values);
+    }
 }

@@ -19,17 +19,13 @@ using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Z.BulkOperations;
-using Z.Expressions;
 using FenteDex.EFLibrary.Extensions;
 using FenteDex.EFLibrary.Interfaces;
 using FenteDex.Library.BaseObjects;
-using FenteDex.Library.Constants;
 using FenteDex.Library.DataObjects;
 using FenteDex.Library.DataObjects.Config;
-using FenteDex.Library.DataObjects.Results;
 using FenteDex.Library.Extensions;
 using FenteDex.Library.Interfaces;
-using FenteDex.Library.Tools;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace FenteDex.EFLibrary.BaseObjects

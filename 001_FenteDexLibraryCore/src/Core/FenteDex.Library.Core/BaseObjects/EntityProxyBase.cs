@@ -4,4 +4,8 @@ namespace FenteDex.Library.BaseObjects;
 
 public class EntityProxyBase : IEntityProxyBase
 {
+    public virtual EntityBase ToEntity()
+    {
+        throw new NotImplementedException("O método ToEntity não foi implementado");
+    }
 }

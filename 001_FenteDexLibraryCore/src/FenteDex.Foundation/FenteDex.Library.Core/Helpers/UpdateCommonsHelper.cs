@@ -28,7 +28,7 @@ namespace FenteDex.Library.Helpers
 
 			return Guid.Empty;
 		}
-		internal static eUpdateInfo Get_UpdateInfo(Guid idProduto)
+		internal static eUpdateInfo Get_UpdateInfo(this Guid idProduto)
 		{
 			if (idProduto == CONST_Client)
 			{

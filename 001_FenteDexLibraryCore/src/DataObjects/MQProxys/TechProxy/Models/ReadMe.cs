@@ -7,7 +7,8 @@ namespace FenteDex.Library.DataObjects.MQProxys
         Inicio,
         Progresso,
         Finalizado,
-        Nenhum
+        Nenhum,
+        Fora_Ordem
     }
 
 }

@@ -1,0 +1,6 @@
+namespace FenteDex.Library.Interfaces
+{
+    public interface IEntityBase
+    {
+    }
+}
