@@ -1,0 +1,1 @@
+INSERT INTO mq.script_teste (id) VALUES (99)
