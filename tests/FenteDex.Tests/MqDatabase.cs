@@ -2,6 +2,9 @@ using FenteDex.Library.BaseObjects;
 using FenteDex.Library.DataObjects.Config;
 using FenteDex.Library.Interfaces;
 using FenteDex.MQ.EFModel;
+using FenteDex.MQ.Api.Hubs;
+using FenteDex.MQ.Repository;
+using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MySqlConnector;
@@ -9,7 +12,8 @@ using MySqlConnector;
 namespace FenteDex.Tests;
 
 /// <summary>
-/// The MQ database of appsettings.json on MariaDB, emptied once and brought up to date by ModelDbBase.UpdateDb.
+/// The MQ database of appsettings.json on MariaDB, emptied once and brought up to date by ModelDbBase.UpdateDb;
+/// on demand, the MQ API's own start serving on the tenant's UrlMq in this process.
 /// </summary>
 public class MqDatabase
 {
@@ -37,6 +41,64 @@ public class MqDatabase
     }
 
     public ModelDb NewDb() => new(Services);
+
+    private Task _api;
+
+    public Task StartApiAsync()
+    {
+        lock (this)
+            return _api ??= StartApi();
+    }
+
+    private static async Task StartApi()
+    {
+        var url = Config.Tenant.UrlMq;
+        _ = Task.Run(() => typeof(SystemHub).Assembly.EntryPoint.Invoke(null, [new[] { "--urls", url }]));
+
+        using var http = new HttpClient();
+        for (var i = 0; ; i++)
+        {
+            try
+            {
+                (await http.PostAsync(url + "/systemhub/negotiate?negotiateVersion=1", null)).EnsureSuccessStatusCode();
+                return;
+            }
+            catch when (i < 150)
+            {
+                await Task.Delay(200);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A SignalR client of the hub; with a clienteid it returns once the hub has stored its connection.
+    /// </summary>
+    public async Task<HubConnection> ConnectAsync(string hub, string clienteid, string tipo = null)
+    {
+        await StartApiAsync();
+        var connection = new HubConnectionBuilder()
+            .WithUrl($"{Config.Tenant.UrlMq}/{hub}", o =>
+            {
+                o.Headers["app"] = "teste.exe";
+                if (clienteid != null)
+                    o.Headers["clienteid"] = clienteid;
+            })
+            .Build();
+        await connection.StartAsync();
+
+        if (tipo != null)
+            await WaitUntil(() => new ConexaoRepository(Services).GetConnectionId(clienteid, tipo) == connection.ConnectionId);
+        return connection;
+    }
+
+    public static async Task WaitUntil(Func<bool> condition)
+    {
+        for (var i = 0; !condition(); i++)
+        {
+            Assert.True(i < 100, "condição não atendida a tempo");
+            await Task.Delay(50);
+        }
+    }
 }
 
 [CollectionDefinition("MariaDb")]

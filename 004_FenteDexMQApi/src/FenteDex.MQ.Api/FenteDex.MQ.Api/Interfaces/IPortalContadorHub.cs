@@ -1,8 +1,6 @@
 using FenteDex.Library.BaseObjects;
 using FenteDex.MQ.Api.Models.Portal;
 using FenteDex.MQ.Api.Models.Portal.PortalClientes;
-using FenteDex.MQ.Api.Models.Portal.PortalContador;
-using FenteDex.MQ.Api.Models.PortalContador;
 using Virtue.MQ.Api.Models.PortalContador;
 
 namespace FenteDex.MQ.Api.Interfaces;

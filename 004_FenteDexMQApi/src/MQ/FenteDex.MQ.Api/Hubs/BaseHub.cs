@@ -93,6 +93,7 @@ namespace FenteDex.MQ.Api.Hubs
                 if (!string.IsNullOrEmpty(this.ClientId))
                 {
                     conexaoRepository.AddOrUpdate(this.AppConnected, this.ClientId, this.ClientName, connectionId, this.Tipo, this.ResourceUse, this.Empresas);
+                    await Groups.AddToGroupAsync(connectionId, this.ClientId);
 
                     Logger.Info("Conexão salva no banco!\n" + this.GetInfoLog());
 

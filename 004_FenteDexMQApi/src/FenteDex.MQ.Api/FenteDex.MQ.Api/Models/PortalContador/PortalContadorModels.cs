@@ -1,0 +1,23 @@
+using FenteDex.Library.BaseObjects;
+
+namespace Virtue.MQ.Api.Models.PortalContador;
+
+public class DocumentoFiscalDto : ListBase
+{
+    public long Id { get; set; }
+}
+
+public class Lmc
+{
+    public string? Id { get; set; }
+}
+
+public class SpedFiscal
+{
+    public string? Id { get; set; }
+}
+
+public class SpedContabil
+{
+    public string? Id { get; set; }
+}
