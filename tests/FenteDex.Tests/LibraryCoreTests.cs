@@ -159,9 +159,11 @@ public class LibraryCoreTests
     [Fact]
     public void Extensions_DecimalExceptionObjectIoBytes()
     {
+        var cultura = System.Globalization.CultureInfo.CurrentCulture;
         System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
         Assert.Equal("1234.5670", 1234.567m.FormatQtdDFe());
         Assert.Equal("1234.567", 1234.567m.FormatValueDFe(3));
+        System.Globalization.CultureInfo.CurrentCulture = cultura;
 
         var erro = new InvalidOperationException("fora", new Exception("dentro"));
         Assert.Equal($"fora{Environment.NewLine}dentro{Environment.NewLine}", erro.FullMessageException());

@@ -1,6 +1,6 @@
 using FenteDex.DashBoard.Api.Infrastructure;
-using FenteDex.DashBoard.Api.Infrastructure.BaseObjects;
-using FenteDex.DashBoard.Api.Infrastructure.Interfaces;
+using FenteDex.EFLibrary.BaseObjects;
+using FenteDex.EFLibrary.Interfaces;
 using FenteDex.DashBoard.Api.Models.Basemodels;
 using FenteDex.Library.DataObjects;
 using Hangfire;

@@ -20,9 +20,9 @@ namespace FenteDex.DashBoard.Api.Models.Proxies
         public string Type { get; set; }
         public decimal Valor { get; set; }
 
-        public static string GetColor(enum_Color eColor)
+        public static string GetColor(enum_Color typeColor)
         {
-            switch (eColor)
+            switch (typeColor)
             {
                 case enum_Color.deepBlush: { return "#E56590"; }
                 case enum_Color.keppel: { return "#45B39D"; }
