@@ -120,6 +120,7 @@ public class LibraryCoreTests
 
         var semwhere = "SELECT p.id AS Id, p.nome AS Nome FROM pessoas p".ODataParseToSql(OData("?$filter=Id eq 5&$top=3"));
         Assert.Equal("SELECT p.id AS Id, p.nome AS Nome FROM pessoas p WHERE  (p.id = '5') ORDER BY p.id OFFSET 0 ROWS FETCH NEXT 3 ROWS ONLY", semwhere);
+        Assert.Contains("(p.nome IS NOT NULL)", SqlPessoas.ODataParseToSql(OData("?$filter=Nome ne null")));
     }
 
     [Fact]

@@ -21,7 +21,7 @@ namespace FenteDex.Library.Extensions
 
             if (right == "null")
             {
-                binaryOp = "IS";
+                binaryOp = expression.OperatorKind == BinaryOperatorKind.NotEqual ? "IS NOT" : "IS";
                 right = right.ToUpper();
             }
 
