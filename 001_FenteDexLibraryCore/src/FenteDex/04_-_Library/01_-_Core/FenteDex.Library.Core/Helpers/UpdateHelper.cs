@@ -207,6 +207,8 @@ namespace FenteDex.Library.Helpers
 					Process proc = new Process();
 					proc.StartInfo = new ProcessStartInfo { FileName = sTempPath, Arguments = data.CommandLine, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
 					proc.Start();
+					proc.BeginOutputReadLine();
+					proc.BeginErrorReadLine();
 					proc.WaitForExit();
 				}
 			}
@@ -235,6 +237,9 @@ namespace FenteDex.Library.Helpers
 			{
 				return true;
 			}
+
+			versionToArray[3] = versionToArray[3].PadLeft(2, '0');
+			postVersionToArray[3] = postVersionToArray[3].PadLeft(2, '0');
 
 			int versionBuild = Convert.ToInt32(versionToArray[0]);
 			int versionFeature = Convert.ToInt32(versionToArray[1]);
@@ -436,16 +441,10 @@ namespace FenteDex.Library.Helpers
 		}
 		private void File_WriteContent(string fileName, object listaObj)
 		{
-			try
+			while (!File_WriteContent_CanReadFile(fileName));
+			using (StreamWriter file = new(fileName))
 			{
-				while (!File_WriteContent_CanReadFile(fileName));
-				using (StreamWriter file = new(fileName))
-				{
-					file.WriteLine(JsonConvert.SerializeObject(listaObj, Formatting.Indented));
-				}
-			}
-			catch
-			{
+				file.WriteLine(JsonConvert.SerializeObject(listaObj, Formatting.Indented));
 			}
 		}
 		private bool File_WriteContent_CanReadFile(string filePath)
@@ -464,7 +463,7 @@ namespace FenteDex.Library.Helpers
 			catch (IOException e)
 			{
 				int errorCode = Marshal.GetHRForException(e) & ((1 << 16) - 1);
-				return errorCode is CONST_ERROR_SHARING_VIOLATION or CONST_ERROR_LOCK_VIOLATION;
+				return errorCode is not (CONST_ERROR_SHARING_VIOLATION or CONST_ERROR_LOCK_VIOLATION);
 			}
 			return true;
 		}
@@ -528,9 +527,19 @@ namespace FenteDex.Library.Helpers
 
 			if (_hubUpdate?.State != HubConnectionState.Connected)
 			{
-				_ = _hubUpdate.StartAsync();
+				try
+				{
+					_hubUpdate.StartAsync().Wait();
+				}
+				catch (Exception ex)
+				{
+					Console.Write(ex);
+				}
+				_hubUpdate.Remove("ObtemChunkClient");
 				_hubUpdate.On<UpdateData>("ObtemChunkClient", (data) => MQ_ObtemChunk_Client(data));
+				_hubUpdate.Remove("ObtemChunkServer");
 				_hubUpdate.On<UpdateData>("ObtemChunkServer", (data) => MQ_ObtemChunk_Server(data));
+				_hubUpdate.Remove("CheckVersion");
 				_hubUpdate.On<UpdateData>("CheckVersion", (data) => MQ_CheckVersion(data));
 			}
 			return true;
@@ -694,7 +703,7 @@ namespace FenteDex.Library.Helpers
 				{
 					if ((updates = UpdateCommonsHelper.Request_Tsus<List<NewUpdateInfo>>(RestHelper.Verbs.GET, _logger, $"hasnewupdate?clienteid={IdHolding}&sEstacao={Environment.MachineName}", null, null)) == null)
 					{
-						goto start;
+						throw new WebException("Nenhuma resposta do servidor de atualizações!");
 					}
 
 					//Validar se o update interno do cliente é client ou server.
@@ -744,7 +753,7 @@ namespace FenteDex.Library.Helpers
 
 									if (!Update_Download(ref data, out string attachSize))
 									{
-										goto start;
+										throw new WebException("Falha no download das partes do anexo!");
 									}
 
 									Update_Mesclagem(item, ref data, attachSize);
