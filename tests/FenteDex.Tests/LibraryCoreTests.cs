@@ -28,6 +28,14 @@ public class Cor : Enumeration
     public Cor(int value, string name) : base(value, name) { }
 }
 
+public class Sigla : Enumeration
+{
+    public static readonly Sigla Litro = new("L", "Litro");
+    public static readonly Sigla Quilo = new("KG", "Quilo");
+    public Sigla() { }
+    public Sigla(string code, string name) : base(code, name) { }
+}
+
 public class Preferencias : SettingsBase
 {
     public string Tema { get; set; }
@@ -78,6 +86,9 @@ public class LibraryCoreTests
         Assert.Equal(Cor.Azul, new Cor(2, "outro nome"));
         Assert.NotEqual(Cor.Azul, Cor.Verde);
         Assert.True(Cor.Azul.CompareTo(Cor.Verde) > 0);
+        Assert.NotEqual(Sigla.Litro, Sigla.Quilo);
+        Assert.Equal(Sigla.Litro, new Sigla("L", "outro nome"));
+        Assert.NotEqual(0, Sigla.Litro.CompareTo(Sigla.Quilo));
 
         var sql = Enumeration.ToSqlCaseWhen<Cor>("t.cor");
         Assert.Contains("(CASE t.cor", sql);
@@ -121,6 +132,20 @@ public class LibraryCoreTests
         var semwhere = "SELECT p.id AS Id, p.nome AS Nome FROM pessoas p".ODataParseToSql(OData("?$filter=Id eq 5&$top=3"));
         Assert.Equal("SELECT p.id AS Id, p.nome AS Nome FROM pessoas p WHERE  (p.id = '5') ORDER BY p.id OFFSET 0 ROWS FETCH NEXT 3 ROWS ONLY", semwhere);
         Assert.Contains("(p.nome IS NOT NULL)", SqlPessoas.ODataParseToSql(OData("?$filter=Nome ne null")));
+        Assert.Contains("(p.nome = 'Edmundo')", SqlPessoas.ODataParseToSql(OData("?$filter=Nome eq 'Edmundo'")));
+        Assert.Contains("(p.nome = 'MINAS')", SqlPessoas.ODataParseToSql(OData("?$filter=Nome eq 'MINAS'")));
+        Assert.DoesNotContain("10", "SELECT SUM(p.valor) AS Valor FROM pessoas p".ODataParseToSql(OData("?$filter=Valor gt 10")));
+    }
+
+    [Fact]
+    public void ODataParseToSql_ConcurrentSelectsKeepTheirColumns()
+    {
+        var options = OData("?$filter=Nome eq 'Ana'");
+        Parallel.For(0, 2000, i =>
+        {
+            var coluna = i % 2 == 0 ? "p.nome" : "c.razao";
+            Assert.Contains($"({coluna} = 'Ana')", $"SELECT p.id AS Id, {coluna} AS Nome FROM pessoas p".ODataParseToSql(options));
+        });
     }
 
     [Fact]
@@ -226,13 +251,26 @@ public class LibraryCoreTests
         var activator = new DIActivator(new ServiceCollection().AddSingleton(tarefas).BuildServiceProvider());
         Assert.Same(tarefas, activator.ActivateJob(typeof(Tarefas)));
 
-        var client = new BackgroundJobClient(new InMemoryStorage());
+        var storage = new InMemoryStorage();
+        var client = new BackgroundJobClient(storage);
         var primeiro = client.Enqueue<Tarefas>(x => x.Executa());
         Assert.NotNull(primeiro);
         Assert.Null(client.Enqueue<Tarefas>(x => x.Executa()));
 
         client.ChangeState(primeiro, new DeletedState());
-        Assert.NotNull(client.Enqueue<Tarefas>(x => x.Executa()));
+        var terceiro = client.Enqueue<Tarefas>(x => x.Executa());
+        Assert.NotNull(terceiro);
+
+        // um job que esgotou as tentativas fica no conjunto como Failed e não impede outro
+        using var conexao = storage.GetConnection();
+        conexao.SetJobParameter(terceiro, "RetryCount", "10");
+        client.ChangeState(terceiro, new FailedState(new Exception("falhou")));
+        var quarto = client.Enqueue<Tarefas>(x => x.Executa());
+        Assert.NotNull(quarto);
+        conexao.SetJobParameter(quarto, "RetryCount", "10");
+        client.ChangeState(quarto, new FailedState(new Exception("falhou")));
+        client.ChangeState(terceiro, new EnqueuedState());
+        Assert.Null(client.Enqueue<Tarefas>(x => x.Executa()));
     }
 
     [Fact]
@@ -244,5 +282,19 @@ public class LibraryCoreTests
         Assert.Equal("FenteDex.Library.Core", info.Name);
         Assert.Equal(System.Diagnostics.FileVersionInfo.GetVersionInfo(assembly.Location).ProductVersion, info.Version);
         Assert.NotNull(info.Assemblies);
+
+        var pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "api")).FullName;
+        File.Copy(assembly.Location, Path.Combine(pasta, "FenteDex.Library.Core.dll"));
+        File.WriteAllText(Path.Combine(pasta, "nativo.dll"), "não gerenciado");
+        Assert.Equal("FenteDex.Library.Core", UpdateCommonsHelper.File_DataInfo(Path.Combine(pasta, "FenteDex.Library.Core.dll")).Name);
+
+        File.WriteAllText(Path.Combine(pasta, "FenteDex.Vendas.Api.dll"), "v");
+        File.WriteAllText(Path.Combine(pasta, "FenteDex.Estoque.Api.dll"), "e");
+        var memoria = new NLog.Targets.MemoryTarget { Layout = "${message}" };
+        var config = new NLog.Config.LoggingConfiguration();
+        config.AddRuleForAllLevels(memoria);
+        var log = new NLog.LogFactory { Configuration = config }.GetLogger("modulos");
+        UpdateCommonsHelper.InfoTs_Modulos(Path.GetDirectoryName(pasta), Guid.NewGuid(), FenteDex.Library.DataObjects.MQProxys.eUpdateInfo.Server, log);
+        Assert.Contains(memoria.Logs, x => x.Contains("updateclientmodulesinfo") && x.Contains("FenteDex.Estoque.Api.dll") && x.Contains("FenteDex.Vendas.Api.dll"));
     }
 }

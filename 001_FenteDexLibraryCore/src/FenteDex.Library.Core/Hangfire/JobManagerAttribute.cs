@@ -29,7 +29,7 @@ namespace FenteDex.Library.Hangfire
                 var jobData = filterContext.Connection.GetJobData(jobId);
                 if (jobData != null)
                 {
-                    filterContext.Canceled = jobData.State != "Failed" && jobData.State != "Succeeded";
+                    filterContext.Canceled |= jobData.State != "Failed" && jobData.State != "Succeeded";
                 }
             }
         }

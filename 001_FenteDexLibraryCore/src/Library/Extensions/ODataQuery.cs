@@ -10,6 +10,7 @@ namespace FenteDex.Library.Extensions
 {
     public static class ODataQuery
     {
+        [ThreadStatic]
         private static IEnumerable<dynamic> columns;
         private static string GetSqlExpression(this BinaryOperatorNode expression)
         {
@@ -71,7 +72,7 @@ namespace FenteDex.Library.Extensions
 
         private static string GetSqlExpression(this ConstantNode expression)
         {
-            if (!expression.LiteralText.Contains("Edm"))
+            if (!expression.LiteralText.StartsWith("Edm."))
             {
                 if (expression.TypeReference != null)
                 {
@@ -212,7 +213,7 @@ namespace FenteDex.Library.Extensions
 
             var expression = GetExpressionValue(node);
 
-            return aggFuncsList.Any(y => expression.Contains(y)) ? string.Empty : expression;
+            return aggFuncsList.Any(y => Regex.IsMatch(expression, $@"\b{y}\s*\(")) ? string.Empty : expression;
         }
 
         private static string GetSqlKindValue(this BinaryOperatorKind value)

@@ -34,7 +34,7 @@ public abstract class Enumeration : IComparable
 
     public int CompareTo(object? other)
     {
-        return Value.CompareTo(((Enumeration)other).Value);
+        return FindByValue ? Value.CompareTo(((Enumeration)other).Value) : string.Compare(Code, ((Enumeration)other).Code, StringComparison.Ordinal);
     }
 
     public override bool Equals(object? obj)
@@ -43,7 +43,7 @@ public abstract class Enumeration : IComparable
             return false;
 
         var typeMatches = GetType().Equals(obj.GetType());
-        var valueMatches = Value.Equals(otherValue.Value);
+        var valueMatches = FindByValue ? Value.Equals(otherValue.Value) : Code == otherValue.Code;
 
         return typeMatches && valueMatches;
     }
@@ -64,7 +64,7 @@ public abstract class Enumeration : IComparable
 
     public override int GetHashCode()
     {
-        return Value.GetHashCode();
+        return FindByValue ? Value.GetHashCode() : Code?.GetHashCode() ?? 0;
     }
 
     public static string ToSqlCaseWhen<T>(string field) where T : Enumeration, new()

@@ -124,7 +124,7 @@ namespace FenteDex.Library.Helpers
 					{
 						if (info.Name.StartsWith(""))
 						{
-							myAssembly = Assembly.UnsafeLoadFrom(file);
+							try { myAssembly = Assembly.UnsafeLoadFrom(file); } catch (BadImageFormatException) { continue; }
 							if (myAssembly != null && myAssembly.GetCustomAttributes(typeof(GuidAttribute), true).FirstOrDefault() != null)
 							{
 								ef = File_Exist(myAssembly.Location);
@@ -222,7 +222,7 @@ namespace FenteDex.Library.Helpers
 				{
 					foreach (string dir in directorys)
 					{
-						List<FileInfo> files = (new DirectoryInfo(dir)).GetFiles(letterFile).Where(a => a.Name.StartsWith("FenteDex.", StringComparison.OrdinalIgnoreCase) && (string.IsNullOrEmpty(letterKey) || a.Name.ToLower().Contains(letterKey))).OrderBy(a => a).ToList();
+						List<FileInfo> files = (new DirectoryInfo(dir)).GetFiles(letterFile).Where(a => a.Name.StartsWith("FenteDex.", StringComparison.OrdinalIgnoreCase) && (string.IsNullOrEmpty(letterKey) || a.Name.ToLower().Contains(letterKey))).OrderBy(a => a.Name).ToList();
 
 						foreach (FileInfo file in files)
 						{
