@@ -5,6 +5,11 @@ using FenteDex.MQ.Repository;
 
 namespace FenteDex.Tests;
 
+public class ModelDbComNoLock(IServiceProvider services) : FenteDex.MQ.EFModel.ModelDb(services)
+{
+    public string ComNoLock(string sql) => Handle_WITHNOLOCK(sql);
+}
+
 [Collection("MariaDb")]
 public class MqDataTests(MqDatabase database)
 {
@@ -74,6 +79,21 @@ public class MqDataTests(MqDatabase database)
         Assert.Null(db.QueryFirstOrDefault<string>("SELECT nome FROM mq.dapper_teste WHERE id = 3"));
         Assert.Equal(new[] { 2 }, await db.QueryAsync<int>("SELECT id FROM mq.dapper_teste WHERE nome = @nome", new DynamicParameters(new { nome = "DOIS" })));
         Assert.Equal(new[] { 1, 2 }, await db.QueryAsync<int>(new CommandDefinition("SELECT id FROM mq.dapper_teste ORDER BY id")));
+
+        using (db.Database.BeginTransaction())
+        {
+            db.ExecuteSqlCommand("INSERT INTO mq.dapper_teste VALUES (@id, @nome)", new { id = 3, nome = "tres" });
+            Assert.Equal(new[] { 3 }, await db.QueryAsync<int>("SELECT id FROM mq.dapper_teste WHERE nome = @nome", new DynamicParameters(new { nome = "tres" })));
+        }
+    }
+
+    [Fact]
+    public void Handle_WITHNOLOCK_HintAfterEachAlias()
+    {
+        var esperado = "SELECT a.x FROM tabela a WITH (NOLOCK) INNER JOIN outra b WITH (NOLOCK) ON b.id = a.id WHERE a.x = 1";
+        var db = new ModelDbComNoLock(database.Services);
+        Assert.Equal(esperado, db.ComNoLock("SELECT a.x FROM tabela a INNER JOIN outra b ON b.id = a.id WHERE a.x = 1"));
+        Assert.Equal(esperado, db.ComNoLock("SELECT a.x FROM tabela a WITH (NOLOCK) INNER JOIN outra b ON b.id = a.id WHERE a.x = 1"));
     }
 
     [Fact]
@@ -128,24 +148,24 @@ public class MqDataTests(MqDatabase database)
         var alterada = NovaConexao("TRACK-1");
         alterada.ClienteName = "NOVO NOME";
         alterada.Empresas = "EMP9";
-        var nova = NovaConexao("TRACK-2");
+        var novas = new[] { "TRACK-2", "TRACK-3", "TRACK-4", "TRACK-5" }.Select(x => NovaConexao(x)).ToList();
 
         var tracker = new EntityTracker(database.NewDb(), database.NewDb());
         tracker.TrackEntry(alterada);
-        tracker.TrackEntry(nova);
+        novas.ForEach(x => tracker.TrackEntry(x));
 
         Assert.Equal(new[] { "ClienteName", "DataAdd", "Empresas" }, tracker.EntitiesChanged.Select(x => x.Field).OrderBy(x => x));
         Assert.Equal("NOVO NOME", tracker.EntitiesChanged.First(x => x.Field == "ClienteName").NewValue);
         Assert.Equal(new object[] { "TRACK-1" }, tracker.EntitiesChanged[0].KeyValues);
         Assert.Same(alterada, Assert.Single(tracker.ChangedEntries));
-        Assert.Same(nova, Assert.Single(tracker.AddedEntries));
+        Assert.Equal(novas, tracker.AddedEntries);
 
         tracker.UpdateEntriesTrack(alterada);
-        tracker.UpdateEntriesTrack(nova);
+        novas.ForEach(tracker.UpdateEntriesTrack);
         tracker.SaveChanges();
 
         using var check = database.NewDb();
         Assert.Equal("NOVO NOME", check.Conexoes.Find("TRACK-1").ClienteName);
-        Assert.NotNull(check.Conexoes.Find("TRACK-2"));
+        Assert.Equal(4, check.Conexoes.Count(x => x.Id.StartsWith("TRACK-") && x.Id != "TRACK-1"));
     }
 }

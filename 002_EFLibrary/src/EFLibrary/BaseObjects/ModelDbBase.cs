@@ -139,7 +139,7 @@ namespace FenteDex.EFLibrary.BaseObjects
 
             int offset = 0;
             string pattern_from = @"(?i)\bfrom\b\s|\binner\b\s|\bleft\b\s|\bright\b\s|\bfull\b\s|\bcross\b\s";
-            string pattern_alias_end = @"(?i)\bwhere\b\s|\binner\b\s|\bleft\b\s|\bright\b\s|\bfull\b\s|\bcross\b\s|\b\son\b\s";
+            string pattern_alias_end = @"(?i)\bwhere\b\s|\binner\b\s|\bleft\b\s|\bright\b\s|\bfull\b\s|\bcross\b\s|(?<=\s)on\b\s";
 
             // aplica as alteraçãoes nos froms
             foreach (Match m_from in Regex.Matches(valuerestored, pattern_from).Cast<Match>())
@@ -152,7 +152,7 @@ namespace FenteDex.EFLibrary.BaseObjects
                 if (m_alias_end != null)
                 {
                     valuerestored = valuerestored.Insert(index + m_alias_end.Index, "WITH (NOLOCK) ");
-                    offset = valuerestored.Length - value.Length;
+                    offset += "WITH (NOLOCK) ".Length;
                 }
 
             }
@@ -201,7 +201,7 @@ namespace FenteDex.EFLibrary.BaseObjects
 
                                     if (text.EndsWith("GO"))
                                     {
-                                        text = text.Replace("GO", "");
+                                        text = text.Remove(text.Length - 2);
                                     }
 
                                     ExecuteSqlCommand(text.Trim());
@@ -413,7 +413,7 @@ namespace FenteDex.EFLibrary.BaseObjects
 
         public async Task<IEnumerable<T>> QueryAsync<T>(string sql, DynamicParameters parameters)
         {
-            return await this.DbConnection.QueryAsync<T>(sql, parameters).ConfigureAwait(false);
+            return await this.DbConnection.QueryAsync<T>(sql, parameters, transaction: this.CurrentTransaction).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -504,8 +504,7 @@ namespace FenteDex.EFLibrary.BaseObjects
                         using (var stream = assembly.GetManifestResourceStream(resourceName))
                         using (var reader = new StreamReader(stream, Encoding.UTF8))
                         {
-                            foreach (var item in reader.ReadToEnd().Split(new string[] { "GO" },
-                                                                      StringSplitOptions.RemoveEmptyEntries))
+                            foreach (var item in Regex.Split(reader.ReadToEnd(), @"^\s*GO\s*$", RegexOptions.Multiline))
                             {
 
                                 if (!string.IsNullOrEmpty(item.Trim()))

@@ -206,6 +206,8 @@ public class EntityTracker : IDisposable
     public void TrackEntry(EntityBase entity, TrackedEntity trackedEntity = null)
     {
         var isChanged = false;
+        if (trackedEntity == null)
+            _currentDepthLevel = 0;
         _currentDepthLevel++;
         if (_currentDepthLevel <= MaxDepthLevel)
         {
