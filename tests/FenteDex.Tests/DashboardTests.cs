@@ -107,6 +107,18 @@ public class DashboardTests
         var volume = (List<Proxy_Chart>)repository.GerencialPontoEquilibrioLucroxVolume(Filtro());
         Assert.Equal(new object[] { 69.5m, 30m }, volume[0].Data.Select(x => x.EixoY));
         Assert.Equal(new object[] { 12m, 5m }, volume[1].Data.Select(x => x.EixoY));
+
+        // dois meses: os dias seguem a data, e o lucro acumula nessa ordem
+        repository.AddOrUpdatePayload(JsonConvert.SerializeObject(new[]
+        {
+            Venda("M1", "EMP-MESES", "2026-11-30 08:00", "CMB", "Gasolina", "Combustiveis", 1, 10, "F1", "DIN"),
+            Venda("M2", "EMP-MESES", "2026-12-01 08:00", "CMB", "Gasolina", "Combustiveis", 1, 20, "F1", "DIN")
+        }));
+        var meses = Filtro("EMP-MESES");
+        meses.DataFinal = "2026-12-31";
+        var lucro = (List<Proxy_Chart>)repository.GerencialPontoEquilibrioLucroXDespesa(meses);
+        Assert.Equal(new object[] { "30/11/26", "01/12/26" }, lucro[0].Data.Select(x => x.EixoX));
+        Assert.Equal(new object[] { 10m, 30m }, lucro[0].Data.Select(x => x.EixoY));
     }
 
     [Theory]
@@ -196,6 +208,7 @@ public class DashboardTests
 
         Assert.Equal(15m, repository.ValorVendasCombustivel(Filtro(), 1));
         Assert.Equal(7.5m, repository.ValorVendasCombustivel(Filtro(), 1, true));
+        Assert.Equal(0m, repository.ValorVendasCombustivel(Filtro(), 99, true));
     }
 
     [Fact]

@@ -58,13 +58,13 @@ namespace FenteDex.DashBoard.Api.Repository
                     Type = enum_TypeChart.Column.ToString(),
                     Color = Proxy_Chart.GetColor(enum_Color.keppel),
                     Opacity = "1",
-                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).ToList().Select(s => new Proxy_ChartDataAxis
+                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).OrderBy(g => g.Key.Param).ToList().Select(s => new Proxy_ChartDataAxis
                     {
                         Id = s.Key.Param.ToString("dd/MM/yyyy"),
                         EixoX = s.Key.Param.ToString("dd/MM/yy"),
                         EixoY = Math.Round(s.Sum(b => b.Item_ProdutoValorTotal - b.Item_ProdutoValorDesconto + b.Item_ProdutoValorAcrescimo), 3)
                     })
-                    .OrderBy(a => a.EixoX).ToList()
+                    .ToList()
                 },
                 new Proxy_Chart()
                 {
@@ -72,13 +72,13 @@ namespace FenteDex.DashBoard.Api.Repository
                     Type = enum_TypeChart.Area.ToString(),
                     Opacity = "0.5",
                     Color = Proxy_Chart.GetColor(enum_Color.rajah),
-                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).ToList().Select(s => new Proxy_ChartDataAxis
+                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).OrderBy(g => g.Key.Param).ToList().Select(s => new Proxy_ChartDataAxis
                     {
                         Id = s.Key.Param.ToString("dd/MM/yyyy"),
                         EixoX = s.Key.Param.ToString("dd/MM/yy"),
                         EixoY = filter.ValorParametro > 0 ? filter.ValorParametro : planoConta.ValorDespesa(filter)
                     })
-                    .OrderBy(a => a.EixoX).ToList()
+                    .ToList()
                 }
             };
 
@@ -116,13 +116,13 @@ namespace FenteDex.DashBoard.Api.Repository
                     Type = enum_TypeChart.Column.ToString(),
                     Color = Proxy_Chart.GetColor(enum_Color.keppel),
                     Opacity = "1",
-                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).ToList().Select(s => new Proxy_ChartDataAxis
+                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).OrderBy(g => g.Key.Param).ToList().Select(s => new Proxy_ChartDataAxis
                     {
                         Id = s.Key.Param.ToString("dd/MM/yyyy"),
                         EixoX = s.Key.Param.ToString("dd/MM/yy"),
                         EixoY = Math.Round(s.Sum(b => b.Item_ProdutoValorTotal - b.Item_ProdutoValorDesconto + b.Item_ProdutoValorAcrescimo), 3)
                     })
-                    .OrderBy(a => a.EixoX).ToList()
+                    .ToList()
                 },
                 new Proxy_Chart()
                 {
@@ -130,13 +130,13 @@ namespace FenteDex.DashBoard.Api.Repository
                     Type = enum_TypeChart.Area.ToString(),
                     Opacity = "0.5",
                     Color = Proxy_Chart.GetColor(enum_Color.rajah),
-                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).ToList().Select(s => new Proxy_ChartDataAxis
+                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).OrderBy(g => g.Key.Param).ToList().Select(s => new Proxy_ChartDataAxis
                     {
                         Id = s.Key.Param.ToString("dd/MM/yyyy"),
                         EixoX = s.Key.Param.ToString("dd/MM/yy"),
                         EixoY = filter.ValorParametro > 0 ? filter.ValorParametro : planoConta.ValorDespesa(filter)
                     })
-                    .OrderBy(a => a.EixoX).ToList()
+                    .ToList()
                 }
             };
 
@@ -174,11 +174,11 @@ namespace FenteDex.DashBoard.Api.Repository
                     Type = enum_TypeChart.Column.ToString(),
                     Color = Proxy_Chart.GetColor(enum_Color.keppel),
                     Opacity = "1",
-                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).ToList().Select(s => new Proxy_ChartDataAxis
+                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).OrderBy(g => g.Key.Param).ToList().Select(s => new Proxy_ChartDataAxis
                     {
                         EixoX = s.Key.Param.ToString("dd/MM/yy"),
                         EixoY = Math.Round(s.Sum(b => b.Item_ProdutoValorTotal - b.Item_ProdutoValorDesconto + b.Item_ProdutoValorAcrescimo), 3)
-                    }).OrderBy(a => a.EixoX).ToList()
+                    }).ToList()
                 },
                 new Proxy_Chart()
                 {
@@ -186,11 +186,11 @@ namespace FenteDex.DashBoard.Api.Repository
                     Type = enum_TypeChart.Area.ToString(),
                     Opacity = "0.5",
                     Color = Proxy_Chart.GetColor(enum_Color.rajah),
-                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).ToList().Select(s => new Proxy_ChartDataAxis
+                    Data = movimentacao.GroupBy(g => new { Param = g.DataMovimento.Date }).OrderBy(g => g.Key.Param).ToList().Select(s => new Proxy_ChartDataAxis
                     {
                         EixoX = s.Key.Param.ToString("dd/MM/yy"),
                         EixoY = Math.Round(s.Sum(b => b.Item_ProdutoQtde), 3)
-                    }).OrderBy(a => a.EixoX).ToList()
+                    }).ToList()
                 }
             };
 
@@ -470,7 +470,7 @@ namespace FenteDex.DashBoard.Api.Repository
                 .Select(a => new { Data = a.Key, QtdeMedia = Math.Round(a.Sum(b => b.Item_ProdutoQtde), 3) });
 
             if (isMedia)
-                return movimentacao.Average(a => Math.Round(a.QtdeMedia, 3));
+                return movimentacao.Any() ? movimentacao.Average(a => Math.Round(a.QtdeMedia, 3)) : 0;
             else
                 return movimentacao.Sum(a => Math.Round(a.QtdeMedia, 3));
         }
