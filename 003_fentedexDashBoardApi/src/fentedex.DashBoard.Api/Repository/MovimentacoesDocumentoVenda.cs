@@ -470,7 +470,7 @@ namespace FenteDex.DashBoard.Api.Repository
                 .Select(a => new { Data = a.Key, QtdeMedia = Math.Round(a.Sum(b => b.Item_ProdutoQtde), 3) });
 
             if (isMedia)
-                return movimentacao.Any() ? movimentacao.Average(a => Math.Round(a.QtdeMedia, 3)) : 0;
+                return movimentacao.Select(a => Math.Round(a.QtdeMedia, 3)).DefaultIfEmpty().Average();
             else
                 return movimentacao.Sum(a => Math.Round(a.QtdeMedia, 3));
         }
