@@ -48,9 +48,7 @@ public sealed class DefaultServiceLocator : IServiceLocator, IDisposable
     /// </summary>
     public IServiceScope CreateScope()
     {
-        var scope = _provider.CreateScope(); // usa extension do DI
-
-        return scope;
+        return _provider.CreateScope(); // usa extension do DI
     }
 
     public void Dispose()

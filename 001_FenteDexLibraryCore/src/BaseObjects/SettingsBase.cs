@@ -48,11 +48,10 @@ namespace FenteDex.Library.BaseObjects
                 return this;
 
             var _Saved = (SettingsBase)XmlHelper.UnSerializer(XElement.Load(path).ToString(), GetType());
-            var _this = (SettingsBase)this;
 
             //Carrega os valores dentro da Instancia Local
             foreach (var item in _Saved.GetType().GetProperties())
-                _this.GetType().GetProperty(item.Name).SetValue(this, item.GetValue(_Saved, null), null);
+                GetType().GetProperty(item.Name).SetValue(this, item.GetValue(_Saved, null), null);
 
             return this;
         }

@@ -6,7 +6,6 @@ public static class ByteArrayExtensions
 {
     public static string UTF8ToString(this byte[] characters)
     {
-        UTF8Encoding encoder = new UTF8Encoding();
-        return encoder.GetString(characters);
+        return new UTF8Encoding().GetString(characters);
     }
 }

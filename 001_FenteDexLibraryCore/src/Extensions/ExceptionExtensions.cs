@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using FenteDex.Library.Enumerations;
 
 namespace FenteDex.Library.Extensions;
 public static class ExceptionExtensions
@@ -19,19 +20,19 @@ public static class ExceptionExtensions
     {
         if (value.GetType() == typeof(InvalidProgramException))
         {
-            return $"{1}{value.FullMessageException()}";
+            return $"{(int)ExceptionsEnum.InvalidProgramException}{value.FullMessageException()}";
         }
         else if (value.GetType() == typeof(InvalidOperationException))
         {
-            return $"{2}{value.FullMessageException()}";
+            return $"{(int)ExceptionsEnum.InvalidOperationException}{value.FullMessageException()}";
         }
         else if (value.GetType() == typeof(InvalidCastException))
         {
-            return $"{5}{value.FullMessageException()}";
+            return $"{(int)ExceptionsEnum.InvalidCastException}{value.FullMessageException()}";
         }
         else
         {
-            return $"{0}{value.FullMessageException()}";
+            return $"{(int)ExceptionsEnum.Exception}{value.FullMessageException()}";
         }
     }
 }

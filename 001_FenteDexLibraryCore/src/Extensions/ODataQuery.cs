@@ -118,74 +118,16 @@ namespace FenteDex.Library.Extensions
         {
             switch (value.Kind)
             {
-                case QueryNodeKind.None:
-                    return string.Empty;
                 case QueryNodeKind.Constant:
                     return GetSqlExpression((ConstantNode)value);
                 case QueryNodeKind.Convert:
                     return GetSqlExpression((ConvertNode)value);
-                case QueryNodeKind.NonResourceRangeVariableReference:
-                    return string.Empty;
                 case QueryNodeKind.BinaryOperator:
                     return GetSqlExpression((BinaryOperatorNode)value);
-                case QueryNodeKind.UnaryOperator:
-                    return string.Empty;
                 case QueryNodeKind.SingleValuePropertyAccess:
                     return GetSqlExpression((SingleValuePropertyAccessNode)value);
-                case QueryNodeKind.CollectionPropertyAccess:
-                    return string.Empty;
                 case QueryNodeKind.SingleValueFunctionCall:
                     return GetSqlExpression((SingleValueFunctionCallNode)value);
-                case QueryNodeKind.Any:
-                    return string.Empty;
-                case QueryNodeKind.CollectionNavigationNode:
-                    return string.Empty;
-                case QueryNodeKind.SingleNavigationNode:
-                    return string.Empty;
-                case QueryNodeKind.SingleValueOpenPropertyAccess:
-                    return string.Empty;
-                case QueryNodeKind.SingleResourceCast:
-                    return string.Empty;
-                case QueryNodeKind.All:
-                    return string.Empty;
-                case QueryNodeKind.CollectionResourceCast:
-                    return string.Empty;
-                case QueryNodeKind.ResourceRangeVariableReference:
-                    return string.Empty;
-                case QueryNodeKind.SingleResourceFunctionCall:
-                    return string.Empty;
-                case QueryNodeKind.CollectionFunctionCall:
-                    return string.Empty;
-                case QueryNodeKind.CollectionResourceFunctionCall:
-                    return string.Empty;
-                case QueryNodeKind.NamedFunctionParameter:
-                    return string.Empty;
-                case QueryNodeKind.ParameterAlias:
-                    return string.Empty;
-                case QueryNodeKind.EntitySet:
-                    return string.Empty;
-                case QueryNodeKind.KeyLookup:
-                    return string.Empty;
-                case QueryNodeKind.SearchTerm:
-                    return string.Empty;
-                case QueryNodeKind.CollectionOpenPropertyAccess:
-                    return string.Empty;
-                case QueryNodeKind.CollectionComplexNode:
-                    return string.Empty;
-                case QueryNodeKind.SingleComplexNode:
-                    return string.Empty;
-                case QueryNodeKind.Count:
-                    return string.Empty;
-                case QueryNodeKind.SingleValueCast:
-                    return string.Empty;
-                case QueryNodeKind.CollectionPropertyNode:
-                    return string.Empty;
-                case QueryNodeKind.AggregatedCollectionPropertyNode:
-                    return string.Empty;
-                case QueryNodeKind.In:
-                    return string.Empty;
-                case QueryNodeKind.CollectionConstant:
-                    return string.Empty;
                 default:
                     return string.Empty;
             }

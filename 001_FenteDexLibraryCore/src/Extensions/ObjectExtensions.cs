@@ -6,14 +6,14 @@ namespace FenteDex.Library.Extensions;
 
 public static class ObjectExtensions
 {
-    public static object ParseValue(this object key, Type dbSetId)
+    public static object ParseValue(this object key, Type type)
     {
         NumberFormatInfo numberFormatInfo = new NumberFormatInfo
         {
             NumberDecimalSeparator = ".",
             NumberGroupSeparator = ","
         };
-        switch (dbSetId.GetTypeName())
+        switch (type.GetTypeName())
         {
             case "Object": return key;
             case "Boolean": return Convert.ToBoolean(key);

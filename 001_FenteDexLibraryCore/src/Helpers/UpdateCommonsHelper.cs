@@ -48,20 +48,20 @@ namespace FenteDex.Library.Helpers
 		#endregion
 
 
-		#region Rest Helper Request Methors
+		#region Rest Helper Request Methods
 
 
 		internal static T Request_IntegrationTpPlus<T>(RestHelper.Verbs eVerb, Logger log, string service, object value = null, Dictionary<string, string> headersTs = null)
 		{
-			List<string> serviptes = new List<string>()
+			List<string> urls = new List<string>()
 			{
 				"http://integration.example/integrationtpplus/apits/v1/"
 			};
-			foreach (string uri in serviptes)
+			foreach (string uri in urls)
 			{
 				try
 				{
-					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", (headersTs == null ? null : (from a in headersTs select new KeyValuePair<string, string>(a.Key, a.Value)).ToArray()) ?? (new List<KeyValuePair<string, string>>()).ToArray());
+					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", headersTs?.ToArray() ?? []);
 				}
 				catch (Exception ex)
 				{
@@ -72,16 +72,16 @@ namespace FenteDex.Library.Helpers
 		}
 		internal static T Request_Tsus<T>(RestHelper.Verbs eVerb, Logger log, string service, object value = null, Dictionary<string, string> headersTs = null)
 		{
-			List<string> serviptes = new List<string>()
+			List<string> urls = new List<string>()
 			{
 				"http://updates1.example/tsusrest/Service.svc/",
 				"http://updates2.example/tsusrest/Service.svc/"
 			};
-			foreach (string uri in serviptes)
+			foreach (string uri in urls)
 			{
 				try
 				{
-					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", (headersTs == null ? null : (from a in headersTs select new KeyValuePair<string, string>(a.Key, a.Value)).ToArray()) ?? (new List<KeyValuePair<string, string>>()).ToArray());
+					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", headersTs?.ToArray() ?? []);
 				}
 				catch (Exception ex)
 				{
@@ -103,16 +103,16 @@ namespace FenteDex.Library.Helpers
 			if (myAssembly == null) { return null; }
 
 			string name = ((AssemblyProductAttribute)myAssembly.GetCustomAttributes(typeof(AssemblyProductAttribute), true).FirstOrDefault())?.Product ?? myAssembly.GetName().Name;
-			object attributes = myAssembly.GetCustomAttributes(typeof(GuidAttribute), true).FirstOrDefault();
-			FileVersionInfo ef = File_Exist(myAssembly.Location);
+			object guidAttribute = myAssembly.GetCustomAttributes(typeof(GuidAttribute), true).FirstOrDefault();
+			FileVersionInfo versionInfo = File_Exist(myAssembly.Location);
             
-			if (ef != null)
+			if (versionInfo != null)
 			{
 				ApplicationData result = new ApplicationData()
 				{
-					Id = attributes != null ? ((GuidAttribute)attributes).Value : string.Empty,
+					Id = guidAttribute != null ? ((GuidAttribute)guidAttribute).Value : string.Empty,
 					Name = name,
-					Version = ef.ProductVersion ?? myAssembly.GetName().Version.ToString(),
+					Version = versionInfo.ProductVersion ?? myAssembly.GetName().Version.ToString(),
 					Assemblies = new List<AssemblyData>()
 				};
 
@@ -127,8 +127,8 @@ namespace FenteDex.Library.Helpers
 							try { myAssembly = Assembly.UnsafeLoadFrom(file); } catch (BadImageFormatException) { continue; }
 							if (myAssembly != null && myAssembly.GetCustomAttributes(typeof(GuidAttribute), true).FirstOrDefault() != null)
 							{
-								ef = File_Exist(myAssembly.Location);
-								if (ef != null)
+								versionInfo = File_Exist(myAssembly.Location);
+								if (versionInfo != null)
 								{
 									result.Assemblies.Add(
 										new AssemblyData()
@@ -136,7 +136,7 @@ namespace FenteDex.Library.Helpers
 											Id = ((GuidAttribute)myAssembly.GetCustomAttributes(typeof(GuidAttribute), true).First()).Value,
 											Name = myAssembly.GetName().Name,
 											Title = myAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true).Count() > 0 ? ((AssemblyTitleAttribute)myAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true).First()).Title : string.Empty,
-											Version = ef.ProductVersion ?? myAssembly.GetName().Version.ToString(),
+											Version = versionInfo.ProductVersion ?? myAssembly.GetName().Version.ToString(),
 											Path = myAssembly.Location
 										}
 									);
@@ -187,24 +187,24 @@ namespace FenteDex.Library.Helpers
 		{
 			try
 			{
-				string letterFile = string.Empty;
-				string letterKey = string.Empty;
-				string[] directorys = null;
+				string searchPattern = string.Empty;
+				string nameKey = string.Empty;
+				string[] directories = null;
 
 
 				switch (eUpdtInfo)
 				{
 					case eUpdateInfo.Server:
-						letterFile = "*.dll";
-						letterKey = ".api";
+						searchPattern = "*.dll";
+						nameKey = ".api";
 
-						directorys = Directory.GetDirectories(Path.Combine(pathRoot, (Debugger.IsAttached ? "sources" : string.Empty)));
+						directories = Directory.GetDirectories(Path.Combine(pathRoot, (Debugger.IsAttached ? "sources" : string.Empty)));
  						break;
 
 					case eUpdateInfo.Client:
-						letterFile = "*.exe";
+						searchPattern = "*.exe";
 
-						directorys = Directory.GetDirectories(Path.Combine(pathRoot, (Debugger.IsAttached ? "sources" : string.Empty)));
+						directories = Directory.GetDirectories(Path.Combine(pathRoot, (Debugger.IsAttached ? "sources" : string.Empty)));
 						break;
 				}
 
@@ -218,23 +218,23 @@ namespace FenteDex.Library.Helpers
 				};
 
 
-				if (directorys != null && !string.IsNullOrEmpty(letterFile))
+				if (directories != null && !string.IsNullOrEmpty(searchPattern))
 				{
-					foreach (string dir in directorys)
+					foreach (string dir in directories)
 					{
-						List<FileInfo> files = (new DirectoryInfo(dir)).GetFiles(letterFile).Where(a => a.Name.StartsWith("FenteDex.", StringComparison.OrdinalIgnoreCase) && (string.IsNullOrEmpty(letterKey) || a.Name.ToLower().Contains(letterKey))).OrderBy(a => a.Name).ToList();
+						List<FileInfo> files = (new DirectoryInfo(dir)).GetFiles(searchPattern).Where(a => a.Name.StartsWith("FenteDex.", StringComparison.OrdinalIgnoreCase) && (string.IsNullOrEmpty(nameKey) || a.Name.ToLower().Contains(nameKey))).OrderBy(a => a.Name).ToList();
 
 						foreach (FileInfo file in files)
 						{
-							FileVersionInfo ef = File_Exist(file.FullName);
-							if (ef != null)
+							FileVersionInfo versionInfo = File_Exist(file.FullName);
+							if (versionInfo != null)
 							{
 								data.Modules.Add(new ModuleInfo()
 								{
 									Name = file.Name,
 									MachineName = Environment.MachineName,
 									GuidProduct = Get_IdProduto(eUpdtInfo).ToString(),
-									Version = ef.ProductVersion,
+									Version = versionInfo.ProductVersion,
 									IsDisabled = false
 								});
 							}

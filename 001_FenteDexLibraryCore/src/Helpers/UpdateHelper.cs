@@ -47,7 +47,7 @@ namespace FenteDex.Library.Helpers
 				foreach (string i in arrayDir)
 				{
 					pathReturn.Append(i + @"\");
-					if (i.ToLower().Equals("tstool".ToLower()))
+					if (i.ToLower().Equals("tstool"))
 					{
 						break;
 					}
@@ -55,7 +55,7 @@ namespace FenteDex.Library.Helpers
 				return pathReturn.ToString();
 			}
 		}
-		private string CONST_NomeArquivoJsonChuncks = "Info_Chuncks.json";
+		private const string CONST_NomeArquivoJsonChuncks = "Info_Chuncks.json";
 		#endregion
 
 		#region Construtor
@@ -135,7 +135,7 @@ namespace FenteDex.Library.Helpers
 				int count;
 				byte[] data = new byte[CONST_BufferSize * 80];
 
-				using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
+				using (FileStream fs = new FileStream(fileName, FileMode.Open))
 				{
 					long fileAmount = 0;
 					FileVersionInfo _fileExist = UpdateCommonsHelper.File_Exist(fileName);
@@ -307,7 +307,7 @@ namespace FenteDex.Library.Helpers
 		{
 			UpdateData _info = File_DataInfoJson_Chunks(dataChunck.ProdutoId.Get_UpdateInfo(), dataChunck.Version);
 
-			List<FileInfo> files = new DirectoryInfo(Get_Path_Update_ProductId_Version_Chunck(dataChunck.ProdutoId, dataChunck.Version)).GetFiles("*.chunck").OrderBy(a => a.Name).ToList();
+			List<FileInfo> files = new DirectoryInfo(Get_Path_Update_ProductId_Version_Chunck(dataChunck.ProdutoId, dataChunck.Version)).GetFiles($"*{CONST_ExtensionChunck}").OrderBy(a => a.Name).ToList();
 
 			long Count = 0;
 			foreach (FileInfo file in files)
@@ -400,7 +400,7 @@ namespace FenteDex.Library.Helpers
 		{
 			try
 			{
-				List<FileInfo> files = new DirectoryInfo(Get_Path_Update_ProductId_Version_Chunck(data.ProdutoId, data.Version)).GetFiles("*.chunck").OrderBy(a => a.Name).ToList();
+				List<FileInfo> files = new DirectoryInfo(Get_Path_Update_ProductId_Version_Chunck(data.ProdutoId, data.Version)).GetFiles($"*{CONST_ExtensionChunck}").OrderBy(a => a.Name).ToList();
 
 				if (files.Any())
 				{
@@ -505,7 +505,7 @@ namespace FenteDex.Library.Helpers
 		{
 			DirectoryInfo dir = new(Get_Path_Update_ProductId_Version_Chunck(data.ProdutoId, data.Version));
 			string nameFile = $"{data.ChunkPosition:000000000}{CONST_ExtensionChunck}";
-			FileInfo file = dir.GetFiles("*.chunck").FirstOrDefault(a => a.Name.Equals(nameFile));
+			FileInfo file = dir.GetFiles($"*{CONST_ExtensionChunck}").FirstOrDefault(a => a.Name.Equals(nameFile));
 
 			if (file != null)
 			{

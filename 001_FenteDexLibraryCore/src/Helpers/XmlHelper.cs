@@ -25,7 +25,7 @@ public static class XmlHelper
                 ns.Add(namespaceitem.Key, namespaceitem.Value);
             }
             serializer.Serialize(writer, objectclass, ns);
-            var result = ((MemoryStream)writer.BaseStream).ToArray().UTF8ToString();
+            var result = ms.ToArray().UTF8ToString();
             return result.Substring(0, 1) != "<" ? result.Substring(1) : result;
         }
     }
@@ -39,7 +39,7 @@ public static class XmlHelper
         writer.Formatting = Formatting.None;
         ns.Add(string.Empty, Namespace);
         serializer.Serialize(writer, objectclass, ns);
-        string result = ((MemoryStream)writer.BaseStream).ToArray().UTF8ToString();
+        string result = ms.ToArray().UTF8ToString();
         return result.Substring(0, 1) != "<" ? result.Substring(1) : result;
     }
 

@@ -38,14 +38,14 @@ namespace FenteDex.Library.DataObjects.MQProxys.poscard;
 
         [JsonIgnore]
         public ProxyClientesCad Get_Cliente_Especial =>
-            Armaz_Clientes?.LastOrDefault(a => a.eOrigem == enum_TipoEntidade.ClienteEspecial) ?? null;
+            Armaz_Clientes?.LastOrDefault(a => a.eOrigem == enum_TipoEntidade.ClienteEspecial);
 
         [JsonIgnore]
         public ProxyClientesCad Get_Cliente_Nominal =>
-            Armaz_Clientes?.LastOrDefault(a => a.eOrigem == enum_TipoEntidade.ClienteNominal) ?? null;
+            Armaz_Clientes?.LastOrDefault(a => a.eOrigem == enum_TipoEntidade.ClienteNominal);
 
         [JsonIgnore]
         public ProxyClientesCad Get_Cliente_Requisicao =>
-            Armaz_Clientes?.LastOrDefault(a => a.eOrigem == enum_TipoEntidade.ClienteRequisicao) ?? null;
+            Armaz_Clientes?.LastOrDefault(a => a.eOrigem == enum_TipoEntidade.ClienteRequisicao);
 
     }
