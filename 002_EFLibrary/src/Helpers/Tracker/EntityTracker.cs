@@ -36,9 +36,9 @@ public class EntityTracker : IDisposable
 
     public List<EntityBase> UnchangedEntries { get; set; } = new();
 
-    public EntityTracker(ModelDbBase localcontext, ModelDbBase currentcontext)
+    public EntityTracker(ModelDbBase localcontext, ModelDbBase servercontext)
     {
-        _serverContext = currentcontext;
+        _serverContext = servercontext;
         _localcontext = localcontext;
     }
 
@@ -228,7 +228,6 @@ public class EntityTracker : IDisposable
                     var childEntity = entity.GetPropertyValue(prop.Name) as EntityBase;
                     if (childEntity != null)
                     {
-                        GetPKValues(childEntity);
                         TrackEntry(childEntity, trackedEntity);
                         _currentDepthLevel--;
                     }
@@ -237,11 +236,9 @@ public class EntityTracker : IDisposable
                 {
                     if (entity.GetPropertyValue(prop.Name) != null)
                     {
-                        var entitiesnew = new List<EntityBase>();
-                        var entitiesdb = new List<EntityBase>();
-
-                        entitiesnew =
+                        var entitiesnew =
                             new List<EntityBase>((IEnumerable<EntityBase>)entity.GetPropertyValue(prop.Name));
+                        var entitiesdb = new List<EntityBase>();
                         if (dbentity != null && dbentity.GetPropertyValue(prop.Name) != null)
                             entitiesdb =
                                 new List<EntityBase>((IEnumerable<EntityBase>)dbentity.GetPropertyValue(prop.Name));
@@ -297,7 +294,7 @@ public class EntityTracker : IDisposable
 
     #region Properties
 
-    public  Logger? Logger
+    public Logger? Logger
     {
         get
         {

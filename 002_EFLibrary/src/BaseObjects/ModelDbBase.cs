@@ -142,12 +142,12 @@ namespace FenteDex.EFLibrary.BaseObjects
             string pattern_alias_end = @"(?i)\bwhere\b\s|\binner\b\s|\bleft\b\s|\bright\b\s|\bfull\b\s|\bcross\b\s|(?<=\s)on\b\s";
 
             // aplica as alteraçãoes nos froms
-            foreach (Match m_from in Regex.Matches(valuerestored, pattern_from).Cast<Match>())
+            foreach (Match m_from in Regex.Matches(valuerestored, pattern_from))
             {
                 int index = m_from.Index + m_from.Value.Length + offset;
 
                 // captura os aliases
-                var m_alias_end = Regex.Matches(valuerestored.Substring(index), pattern_alias_end).Cast<Match>().FirstOrDefault();
+                var m_alias_end = Regex.Matches(valuerestored.Substring(index), pattern_alias_end).FirstOrDefault();
 
                 if (m_alias_end != null)
                 {
@@ -188,7 +188,7 @@ namespace FenteDex.EFLibrary.BaseObjects
                         using (var reader = new StreamReader(stream, Encoding.UTF8))
                         {
 
-                            foreach (var item in reader.ReadToEnd().Split("--" + "SPLIT-HERE"))
+                            foreach (var item in reader.ReadToEnd().Split("--SPLIT-HERE"))
                             {
 
                                 if (!string.IsNullOrEmpty(item))
@@ -205,7 +205,7 @@ namespace FenteDex.EFLibrary.BaseObjects
                                     }
 
                                     ExecuteSqlCommand(text.Trim());
-                                };
+                                }
                             }
 
                         }
@@ -339,8 +339,7 @@ namespace FenteDex.EFLibrary.BaseObjects
             {
                 if (stream != null && reader != null)
                 {
-                    var text = reader.ReadToEnd();
-                    return text;
+                    return reader.ReadToEnd();
                 }
             }
 
@@ -483,7 +482,7 @@ namespace FenteDex.EFLibrary.BaseObjects
             try
             {
 
-                List<string> resources = new List<string>();
+                List<string> resources;
 
                 var scripts = assembly.GetManifestResourceNames()
                                      .Where(r => r.EndsWith(".sql") && r.Contains(scripttype));
@@ -510,7 +509,7 @@ namespace FenteDex.EFLibrary.BaseObjects
                                 if (!string.IsNullOrEmpty(item.Trim()))
                                 {
                                     ExecuteSqlCommand(item.Trim());
-                                };
+                                }
                             }
 
                         }
