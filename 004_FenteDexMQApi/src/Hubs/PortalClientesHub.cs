@@ -23,8 +23,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetMovimentacaoAsync(access, year, month, startDate, endDate);
-                    return response;
+                    return await base.Clients.Client(conId).GetMovimentacaoAsync(access, year, month, startDate, endDate);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -44,8 +43,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetMesMovimentacaoAsync(access, year);
-                    return response;
+                    return await base.Clients.Client(conId).GetMesMovimentacaoAsync(access, year);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -64,8 +62,7 @@ namespace FenteDex.MQ.Api.Hubs
                 Logger.Info($"Solicitação para obter os saldos das movimentações por periodo\nCNPJ: {access.AccessCompany}"); var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetSaldosMovimentacaoAsync(access, startDate, endDate);
-                    return response;
+                    return await base.Clients.Client(conId).GetSaldosMovimentacaoAsync(access, startDate, endDate);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -85,8 +82,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetMovimentacaoComAnoMesAsync(access);
-                    return response;
+                    return await base.Clients.Client(conId).GetMovimentacaoComAnoMesAsync(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -109,8 +105,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetLimiteVeiculoAsync(access, id);
-                    return response;
+                    return await base.Clients.Client(conId).GetLimiteVeiculoAsync(access, id);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ: {access.AccessCompany})");
@@ -130,8 +125,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetLimiteClienteAsync(access);
-                    return response;
+                    return await base.Clients.Client(conId).GetLimiteClienteAsync(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -155,8 +149,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).AtualizarMotoristaAsync(access, driver);
-                    return response;
+                    return await base.Clients.Client(conId).AtualizarMotoristaAsync(access, driver);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:  {access.AccessCompany})");
@@ -176,8 +169,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).CadastrarMotoristaAsync(access, driver);
-                    return response;
+                    return await base.Clients.Client(conId).CadastrarMotoristaAsync(access, driver);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -197,8 +189,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetFrotaMotoristasAsync(access);
-                    return response;
+                    return await base.Clients.Client(conId).GetFrotaMotoristasAsync(access);
                 }
                 else
                     throw new InvalidDataException($"Empresa não encontrada! (CNPJ:{access.AccessCompany})");
@@ -218,8 +209,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).ExcluirMotoristaAsync(access, driverId);
-                    return response;
+                    return await base.Clients.Client(conId).ExcluirMotoristaAsync(access, driverId);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -243,8 +233,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).AtualizarVeiculoAsync(access, vehicle);
-                    return response;
+                    return await base.Clients.Client(conId).AtualizarVeiculoAsync(access, vehicle);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -264,8 +253,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).CadastrarVeiculoAsync(access, vehicle);
-                    return response;
+                    return await base.Clients.Client(conId).CadastrarVeiculoAsync(access, vehicle);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -285,8 +273,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetFrotaVeiculosAsync(access);
-                    return response;
+                    return await base.Clients.Client(conId).GetFrotaVeiculosAsync(access);
                 }
                 else
                     throw new InvalidDataException($"Empresa não encontrada! (CNPJ:{access.AccessCompany})");
@@ -306,8 +293,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).ExcluirVeiculoAsync(access, vehicleId);
-                    return response;
+                    return await base.Clients.Client(conId).ExcluirVeiculoAsync(access, vehicleId);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -331,8 +317,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetDocumentosFiscalsByIdAsync(access, ids);
-                    return response;
+                    return await base.Clients.Client(conId).GetDocumentosFiscalsByIdAsync(access, ids);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -352,8 +337,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).GetDocumentosFiscaisClienteAsync(access);
-                    return response;
+                    return await base.Clients.Client(conId).GetDocumentosFiscaisClienteAsync(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -377,8 +361,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(companyCnpj, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).CriarSolicitacaoAsync(portalUserId,userCode,companyCnpj,Tipo);
-                    return response;
+                    return await base.Clients.Client(conId).CriarSolicitacaoAsync(portalUserId,userCode,companyCnpj,Tipo);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{companyCnpj})");
@@ -398,8 +381,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(portalClientId, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).AtualizarSolicitacoesAsync(portalUserId, solicitations);
-                    return response;
+                    return await base.Clients.Client(conId).AtualizarSolicitacoesAsync(portalUserId, solicitations);
                 }
                 else
                     throw new InvalidDataException($"PortalId não encontrado! (PortalId:{portalClientId})");
@@ -419,8 +401,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(companyCnpj, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var response = await base.Clients.Client(conId).DeletarSolicitacoesAsync(portalUserId, solicitationIds,portalClientId);
-                    return response;
+                    return await base.Clients.Client(conId).DeletarSolicitacoesAsync(portalUserId, solicitationIds,portalClientId);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{companyCnpj})");

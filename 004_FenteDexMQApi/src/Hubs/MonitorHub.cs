@@ -26,8 +26,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).CriaAgendamentoAbs(queryparams);
-                return retorno;
+                return await Clients.Client(connectionId).CriaAgendamentoAbs(queryparams);
             }
             else
             {
@@ -52,8 +51,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(data[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).CriaAgendamentoTnq(data);
-                return retorno;
+                return await Clients.Client(connectionId).CriaAgendamentoTnq(data);
             }
             else
             {
@@ -83,8 +81,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetAbastecimentosPorPeriodo(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetAbastecimentosPorPeriodo(queryparams);
             }
             else
             {
@@ -113,8 +110,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetEncerranteFinalBico(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetEncerranteFinalBico(queryparams);
             }
             else
             {
@@ -142,8 +138,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetEncerrantesPorPeriodo(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetEncerrantesPorPeriodo(queryparams);
             }
             else
             {
@@ -167,8 +162,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetInventarioAtual(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetInventarioAtual(queryparams);
             }
             else
             {
@@ -193,8 +187,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetMonitorById(clienteparams);
-                return result;
+                return await Clients.Client(connectionId).GetMonitorById(clienteparams);
             }
             else
             {
@@ -216,8 +209,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetMonitores();
-                return result;
+                return await Clients.Client(connectionId).GetMonitores();
             }
             else
             {
@@ -240,8 +232,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetNextCode();
-                return result;
+                return await Clients.Client(connectionId).GetNextCode();
             }
             else
             {
@@ -263,8 +254,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetProtocolos();
-                return result;
+                return await Clients.Client(connectionId).GetProtocolos();
             }
             else
             {
@@ -292,8 +282,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetTotalVendaBico(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetTotalVendaBico(queryparams);
             }
             else
             {
@@ -325,8 +314,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetGestaoAbastecimentosList(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetGestaoAbastecimentosList(queryparams);
             }
             else
             {
@@ -358,8 +346,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).GetGestaoAbastecimentosDetalhesList(queryparams);
-                return result;
+                return await Clients.Client(connectionId).GetGestaoAbastecimentosDetalhesList(queryparams);
             }
             else
             {
@@ -383,8 +370,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(data[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).HandleMonitorStatus(data);
-                return result;
+                return await Clients.Client(connectionId).HandleMonitorStatus(data);
             }
             else
             {
@@ -408,8 +394,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).IdentificadorClear(queryparams);
-                return retorno;
+                return await Clients.Client(connectionId).IdentificadorClear(queryparams);
             }
             else
             {
@@ -434,8 +419,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(data[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).IdentificadorAdd(data);
-                return retorno;
+                return await Clients.Client(connectionId).IdentificadorAdd(data);
             }
             else
             {
@@ -461,8 +445,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(queryparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).LiberaAbastecimentoPorVinculo(queryparams);
-                return retorno;
+                return await Clients.Client(connectionId).LiberaAbastecimentoPorVinculo(queryparams);
             }
             else
             {
@@ -485,8 +468,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(data[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).PostMonitor(data);
-                return result;
+                return await Clients.Client(connectionId).PostMonitor(data);
             }
             else
             {
@@ -509,8 +491,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).RemoveMonitor(clienteparams);
-                return result;
+                return await Clients.Client(connectionId).RemoveMonitor(clienteparams);
             }
             else
             {
@@ -533,8 +514,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteparams[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).ReiniciarMonitor();
-                return result;
+                return await Clients.Client(connectionId).ReiniciarMonitor();
             }
             else
             {
@@ -557,8 +537,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(data[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).SetSyncBicos(data);
-                return result;
+                return await Clients.Client(connectionId).SetSyncBicos(data);
             }
             else
             {
@@ -582,8 +561,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idativacao, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).SetSyncDescargas(idativacao, queryparams);
-                return retorno;
+                return await Clients.Client(connectionId).SetSyncDescargas(idativacao, queryparams);
             }
             else
             {
@@ -606,8 +584,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idativacao, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).SetSyncMedicoes(idativacao, queryparams);
-                return retorno;
+                return await Clients.Client(connectionId).SetSyncMedicoes(idativacao, queryparams);
             }
             else
             {
@@ -629,8 +606,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(data[0].ClienteId, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var result = await Clients.Client(connectionId).SetSyncTanques(data);
-                return result;
+                return await Clients.Client(connectionId).SetSyncTanques(data);
             }
             else
             {
@@ -656,8 +632,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idmonitor, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).LiberaAbastecimentosReservado(idmonitor, idterminal, idsAbs);
-                return retorno;
+                return await Clients.Client(connectionId).LiberaAbastecimentosReservado(idmonitor, idterminal, idsAbs);
             }
             throw new InvalidDataException($"Não encontrado! (IdMonitor:{idmonitor}, nTerminalId: {idterminal})");
         }
@@ -678,8 +653,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(clienteid, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).ListaAbastecimentosEmAberto(idmonitor, idterminal, idFuncionario, bicos);
-                return retorno;
+                return await Clients.Client(connectionId).ListaAbastecimentosEmAberto(idmonitor, idterminal, idFuncionario, bicos);
             }
             throw new InvalidDataException($"Cliente não encontrado! (ClienteId:" + clienteid + ")");
         }
@@ -700,8 +674,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idmonitor, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).ListaBicos(idmonitor, idterminal);
-                return retorno;
+                return await Clients.Client(connectionId).ListaBicos(idmonitor, idterminal);
             }
             throw new InvalidDataException($"Não encontrado! (IdMonitor:{idmonitor}, nTerminalId: {idterminal})");
         }
@@ -722,8 +695,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idmonitor, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).RelatorioPosAbastecimentosEmAberto(idmonitor, idterminal, idfuncionario, tamanholinha);
-                return retorno;
+                return await Clients.Client(connectionId).RelatorioPosAbastecimentosEmAberto(idmonitor, idterminal, idfuncionario, tamanholinha);
             }
             throw new InvalidDataException($"Não encontrado! (IdMonitor:{idmonitor}, nTerminalId: {idterminal})");
         }
@@ -743,8 +715,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idmonitor, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).ObtemBufferDeMovAbastecimento(idmonitor, idterminal, entradas, idabastecimento);
-                return retorno;
+                return await Clients.Client(connectionId).ObtemBufferDeMovAbastecimento(idmonitor, idterminal, entradas, idabastecimento);
             }
             throw new InvalidDataException($"Não encontrado! (IdMonitor:{idmonitor}, nTerminalId: {idterminal})");
         }
@@ -765,8 +736,7 @@ public class MonitorHub : BaseHub<IMonitorHub>
             var connectionId = conexaoRepository.GetConnectionId(idmonitor, Tipo);
             if (!string.IsNullOrEmpty(connectionId))
             {
-                var retorno = await Clients.Client(connectionId).SetUsoAbastecimentos(idmonitor, idterminal, idabs, vinculoinfo);
-                return retorno;
+                return await Clients.Client(connectionId).SetUsoAbastecimentos(idmonitor, idterminal, idabs, vinculoinfo);
             }
             throw new InvalidDataException($"Não encontrado! (IdMonitor:{idmonitor}, nTerminalId: {idterminal})");
         }

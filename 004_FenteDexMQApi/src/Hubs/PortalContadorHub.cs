@@ -21,8 +21,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetFiscalsNotes(access);
-                    return result;
+                    return await Clients.Client(conId).GetFiscalsNotes(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -42,8 +41,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetManyFiscalNoteById(access, ids);
-                    return result;
+                    return await Clients.Client(conId).GetManyFiscalNoteById(access, ids);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -67,8 +65,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetLmcs(access);
-                    return result;
+                    return await Clients.Client(conId).GetLmcs(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -88,8 +85,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetManyLmcsByIds(access, id);
-                    return result;
+                    return await Clients.Client(conId).GetManyLmcsByIds(access, id);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -118,8 +114,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(companyCnpj, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).CriarSolicitacaoContadorAsync(portalUserId, userCode, companyCnpj, Tipo);
-                    return result;
+                    return await Clients.Client(conId).CriarSolicitacaoContadorAsync(portalUserId, userCode, companyCnpj, Tipo);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{companyCnpj})");
@@ -146,8 +141,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(portalContadorId, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).AtualizarSolicitacoesContadorAsync(portalUserId, solicitations);
-                    return result;
+                    return await Clients.Client(conId).AtualizarSolicitacoesContadorAsync(portalUserId, solicitations);
                 }
                 else
                     throw new InvalidDataException($"PortalId não encontrado! (PortalId:{portalContadorId})");
@@ -175,8 +169,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(companyCnpj, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).DeletarSolicitacoesContadorAsync(portalUserId, solicitationIds, portalContadorId);
-                    return result;
+                    return await Clients.Client(conId).DeletarSolicitacoesContadorAsync(portalUserId, solicitationIds, portalContadorId);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{companyCnpj})");
@@ -198,8 +191,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetSpedContabils(access);
-                    return result;
+                    return await Clients.Client(conId).GetSpedContabils(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -219,8 +211,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetManySpedContabilById(access, id);
-                    return result;
+                    return await Clients.Client(conId).GetManySpedContabilById(access, id);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -242,8 +233,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetSpedFiscals(access);
-                    return result;
+                    return await Clients.Client(conId).GetSpedFiscals(access);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");
@@ -263,8 +253,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(access.AccessCompany, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).GetManySpedFiscalById(access, id);
-                    return result;
+                    return await Clients.Client(conId).GetManySpedFiscalById(access, id);
                 }
                 else
                     throw new InvalidDataException($"CNPJ não encontrado! (CNPJ:{access.AccessCompany})");

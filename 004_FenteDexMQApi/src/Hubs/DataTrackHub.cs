@@ -133,9 +133,7 @@ namespace FenteDex.MQ.Api.Hubs
                 $"\nOrdem: {ordem}"
                 );
 
-            var data = await Clients.Client(connectionId).PayloadInicialRequested(this.ClientId, ordem);
-
-            return data;
+            return await Clients.Client(connectionId).PayloadInicialRequested(this.ClientId, ordem);
         }
 
         public async Task<string> RequestPDVsList(string publisherid)
@@ -157,27 +155,25 @@ namespace FenteDex.MQ.Api.Hubs
                 $"\nSubscriberId: {this.ClientId}"
                 );
 
-            var data = await Clients.Client(connectionId).RequestPDVsList(this.ClientId);
-
-            return data;
+            return await Clients.Client(connectionId).RequestPDVsList(this.ClientId);
         }
 
 
 
-        public async Task<bool> SendPayLoad(string publisherid, PayloadMessage data)
+        public async Task<bool> SendPayLoad(string subscriberid, PayloadMessage data)
         {
             Logger.Info($"Carga enviada por:!" +
-                $"\nPublicador: {publisherid} para Assinante: {this.ClientId}");
+                $"\nPublicador: {subscriberid} para Assinante: {this.ClientId}");
 
-            string connectionId = conexaoRepository.GetConnectionId(publisherid, this.Tipo);
+            string connectionId = conexaoRepository.GetConnectionId(subscriberid, this.Tipo);
 
             if (!string.IsNullOrEmpty(connectionId))
             {
-                return await Clients.Client(connectionId).PayloadReceived(publisherid, data);
+                return await Clients.Client(connectionId).PayloadReceived(subscriberid, data);
             }
             else
             {
-                throw new InvalidDataException($"Assinante não encontrado! (Id:{publisherid})");
+                throw new InvalidDataException($"Assinante não encontrado! (Id:{subscriberid})");
             }
         }
 

@@ -14,8 +14,7 @@ namespace FenteDex.MQ.Api.Hubs
                 var conId = conexaoRepository.GetConnectionId(idsessao, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    var result = await Clients.Client(conId).HeartBeat(idsessao);
-                    return result;
+                    return await Clients.Client(conId).HeartBeat(idsessao);
                 }
             }
             catch (Exception ex)
