@@ -38,8 +38,8 @@ namespace FenteDex.DashBoard.Api.Model
                 connectionString = config.GetConnectionString("DefaultConnection");
             }
 
-            MongoUrl ms = new MongoUrl(connectionString);
-            optionsBuilder.UseMongoDB(connectionString, ms.DatabaseName);
+            MongoUrl mongoUrl = new MongoUrl(connectionString);
+            optionsBuilder.UseMongoDB(connectionString, mongoUrl.DatabaseName);
 
             this.Database.AutoTransactionBehavior = AutoTransactionBehavior.Never;
         }

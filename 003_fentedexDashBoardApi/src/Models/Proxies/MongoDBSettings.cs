@@ -1,8 +1,8 @@
 namespace FenteDex.DashBoard.Api.Models.Proxies
 {
-    public class MongoDBSerttings
+    public class MongoDBSettings
     {
-        public MongoDBSerttings()
+        public MongoDBSettings()
         {
         }
 

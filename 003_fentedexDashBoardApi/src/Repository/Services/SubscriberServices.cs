@@ -43,33 +43,30 @@ namespace FenteDex.DashBoard.Api.Repository.Services
         {
             try
             {
-                var tennatConfig = _sessionInfo.AppConfig?.Tenant;
-                if (tennatConfig == null)
+                var tenantConfig = _sessionInfo.AppConfig?.Tenant;
+                if (tenantConfig == null)
                 {
-                    var ex = new InvalidOperationException("Configurações do aplicativo não encontradas!" );
-                    throw ex;
+                    throw new InvalidOperationException("Configurações do aplicativo não encontradas!" );
                 }
-                if (tennatConfig.IntegracaoConfig == null)
+                if (tenantConfig.IntegracaoConfig == null)
                 {
-                    var ex = new InvalidOperationException("Configurações do aplicativo não encontradas!" );
-                    throw ex;
+                    throw new InvalidOperationException("Configurações do aplicativo não encontradas!" );
                 }
-                if (string.IsNullOrEmpty(tennatConfig.IntegracaoConfig.SubscriberId))
+                if (string.IsNullOrEmpty(tenantConfig.IntegracaoConfig.SubscriberId))
                 {
-                    var ex = new InvalidOperationException("Configurações do aplicativo não encontradas!" );
-                    throw ex;
+                    throw new InvalidOperationException("Configurações do aplicativo não encontradas!" );
                 }
 
                 await HubListner.Instance.WaitForConnectionAsync();
 
                 SubscriberInfo subscriberInfo = new SubscriberInfo()
                 {
-                    Id = tennatConfig.IntegracaoConfig.SubscriberId,
-                    ChaveAutorizacao = tennatConfig.ChaveAutorizacao,
-                    PublisherId = tennatConfig.IntegracaoConfig.PublisherId,
-                    Tipo = tennatConfig.IntegracaoConfig.Tipo,
-                    QueryFilters = $"{"{empresaid}"}:{tennatConfig.IntegracaoConfig.SubscriberId}",
-                    TenantId = tennatConfig.Id
+                    Id = tenantConfig.IntegracaoConfig.SubscriberId,
+                    ChaveAutorizacao = tenantConfig.ChaveAutorizacao,
+                    PublisherId = tenantConfig.IntegracaoConfig.PublisherId,
+                    Tipo = tenantConfig.IntegracaoConfig.Tipo,
+                    QueryFilters = $"{{empresaid}}:{tenantConfig.IntegracaoConfig.SubscriberId}",
+                    TenantId = tenantConfig.Id
                 };
 
                 try
