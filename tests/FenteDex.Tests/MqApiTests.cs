@@ -10,7 +10,7 @@ using FenteDex.MQ.Api.Models.Portal.PortalClientes;
 using FenteDex.MQ.Repository;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.AspNetCore.SignalR.Client;
-using Virtue.MQ.Api.Models.PortalContador;
+using FenteDex.MQ.Api.Models.PortalContador;
 
 namespace FenteDex.Tests;
 

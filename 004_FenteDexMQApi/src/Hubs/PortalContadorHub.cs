@@ -3,7 +3,7 @@ using FenteDex.Library.BaseObjects;
 using FenteDex.MQ.Api.Interfaces;
 using FenteDex.MQ.Api.Models.Portal;
 using FenteDex.MQ.Api.Models.Portal.PortalClientes;
-using Virtue.MQ.Api.Models.PortalContador;
+using FenteDex.MQ.Api.Models.PortalContador;
 
 namespace FenteDex.MQ.Api.Hubs
 {

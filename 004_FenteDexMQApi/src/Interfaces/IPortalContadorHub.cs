@@ -1,7 +1,7 @@
 using FenteDex.Library.BaseObjects;
 using FenteDex.MQ.Api.Models.Portal;
 using FenteDex.MQ.Api.Models.Portal.PortalClientes;
-using Virtue.MQ.Api.Models.PortalContador;
+using FenteDex.MQ.Api.Models.PortalContador;
 
 namespace FenteDex.MQ.Api.Interfaces;
 

@@ -1,6 +1,6 @@
 using FenteDex.Library.BaseObjects;
 
-namespace Virtue.MQ.Api.Models.PortalContador;
+namespace FenteDex.MQ.Api.Models.PortalContador;
 
 public class DocumentoFiscalDto : ListBase
 {
