@@ -6,7 +6,7 @@ using FenteDex.Library.Interfaces;
 using Microsoft.AspNetCore.SignalR.Client;
 using NLog;
 
-namespace Virtue.DashBoard.Api.Hub
+namespace FenteDex.DashBoard.Api.Hub
 {
     /// <summary>
     /// Conexão do assinante com o DataTrackHub do MQ: recebe as cargas do publicador

@@ -2,7 +2,7 @@ using Hangfire;
 using Hangfire.Server;
 using Microsoft.Extensions.DependencyInjection;
 using NLog;
-using Virtue.DashBoard.Api.Hub;
+using FenteDex.DashBoard.Api.Hub;
 using System;
 using System.Threading.Tasks;
 using FenteDex.Library.DataObjects.DataTrack;
