@@ -61,7 +61,7 @@ namespace FenteDex.Library.Helpers
 			{
 				try
 				{
-					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", headersTs?.ToArray() ?? []);
+					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", headersTs?.ToArray());
 				}
 				catch (Exception ex)
 				{
@@ -81,7 +81,7 @@ namespace FenteDex.Library.Helpers
 			{
 				try
 				{
-					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", headersTs?.ToArray() ?? []);
+					return RestHelper.DoRequest<T>(eVerb, uri, service, value, "", headersTs?.ToArray());
 				}
 				catch (Exception ex)
 				{
