@@ -149,8 +149,10 @@ public class MqApiTests(MqDatabase database)
     {
         await using var leitor = await database.ConnectAsync("messagehub", "LEITOR-MSG");
         await leitor.InvokeAsync("SendStatusUpdate", "leitor pronto");
+        var statuses = Ouve<string>(leitor, "SendStatusUpdate");
         await using var autor = await database.ConnectAsync("messagehub", "AUTOR-MSG");
         await autor.InvokeAsync("SendStatusUpdate", "autor pronto");
+        Assert.Equal("autor pronto", await Le(statuses));
 
         var enviadas = Ouve<MessageChat>(leitor, "MessageSent");
         var recebidas = Ouve<MessageChat>(leitor, "ReceiveMessage");
@@ -159,7 +161,6 @@ public class MqApiTests(MqDatabase database)
         leitor.On<string, string>("MessageRead", (r, s) => lidas.Writer.TryWrite(r + ">" + s));
         var erros = Ouve<string>(leitor, "SendError");
         var links = Ouve<ReceiveDownloadLink>(leitor, "ReceiveDownloadLink");
-        var statuses = Ouve<string>(leitor, "SendStatusUpdate");
         var doAutor = Ouve<MessageChat>(autor, "ReceiveMessage");
 
         await autor.InvokeAsync("SendMessage", new MessageChat { Message = "olá", UserReceivedId = "U2", UserSenderId = "U1" });
