@@ -204,7 +204,7 @@ namespace FenteDex.Library.Helpers
 				if (File_IsVersionApplicable(Module.Version.ToString(), data.Version))
 				{
 					string sTempPath = File_Temp(data);
-					Process proc = new Process();
+					using Process proc = new Process();
 					proc.StartInfo = new ProcessStartInfo { FileName = sTempPath, Arguments = data.CommandLine, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
 					proc.Start();
 					proc.BeginOutputReadLine();
@@ -648,7 +648,7 @@ namespace FenteDex.Library.Helpers
 					{
 						UpdateInfoVersion _Versions = File_DataInfoJson_Instalador(eUpdtInfo);
 
-						if (!string.IsNullOrEmpty(_Versions.CaminhoJson) && File.Exists(_Versions.CaminhoJson))
+						if (!string.IsNullOrEmpty(_Versions.CaminhoJson) && File.Exists(_Versions.CaminhoJson) && File.Exists(_Versions.CaminhoExe))
 						{
 							FileVersionInfo _fileInfoVersion = UpdateCommonsHelper.File_Exist(_Versions.CaminhoExe);
 							UpdateData _dataChunks = File_DataInfoJson_Chunks(eUpdtInfo, _fileInfoVersion.ProductVersion, null, _Versions.CaminhoJson);
@@ -658,8 +658,9 @@ namespace FenteDex.Library.Helpers
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Console.Write(ex);
 			}
 			finally
 			{
@@ -804,7 +805,7 @@ namespace FenteDex.Library.Helpers
 			eUpdateInfo eUpdtInfo = data.ProdutoId.Get_UpdateInfo();
 			UpdateData _info = File_DataInfoJson_Chunks(eUpdtInfo, data.Version, data);
 
-			if (UpdateCommonsHelper.File_Exist(Path.Combine(Get_Path_Update_ProductId(_info.ProdutoId), _info?.NameFile ?? string.Empty)) != null)
+			if (UpdateCommonsHelper.File_Exist(Path.Combine(Get_Path_Update_ProductId_Version(_info.ProdutoId, data.Version), _info?.NameFile ?? string.Empty)) != null)
 			{
 				_logger.Info("Versão já baixada e mesclada...");
 				return false;
