@@ -94,12 +94,17 @@ public class DashboardTests
         var filtro = Filtro();
         filtro.ValorParametro = 50;
 
-        foreach (var charts in new[] { repository.GerencialPontoEquilibrioLucroXDespesa(filtro), repository.GerencialPontoEquilibrioLucroXDespesaSelecionado(filtro) }.Cast<List<Proxy_Chart>>())
-        {
-            Assert.Equal(new object[] { 69.5m, 99.5m }, charts[0].Data.Select(x => x.EixoY));
-            Assert.Equal(new object[] { "02/11/26", "03/11/26" }, charts[0].Data.Select(x => x.EixoX));
-            Assert.Equal(new object[] { 50m, 50m }, charts[1].Data.Select(x => x.EixoY));
-        }
+        var charts = (List<Proxy_Chart>)repository.GerencialPontoEquilibrioLucroXDespesa(filtro);
+        Assert.Equal(new object[] { 69.5m, 99.5m }, charts[0].Data.Select(x => x.EixoY));
+        Assert.Equal(new object[] { "02/11/26", "03/11/26" }, charts[0].Data.Select(x => x.EixoX));
+        Assert.Equal(new object[] { 50m, 50m }, charts[1].Data.Select(x => x.EixoY));
+
+        // o dia escolhido no gráfico (o Id do ponto) restringe o selecionado a esse dia
+        filtro.ParametroId = charts[0].Data[1].Id;
+        var selecionado = (List<Proxy_Chart>)repository.GerencialPontoEquilibrioLucroXDespesaSelecionado(filtro);
+        Assert.Equal(new object[] { "03/11/26" }, selecionado[0].Data.Select(x => x.EixoX));
+        Assert.Equal(new object[] { 30m }, selecionado[0].Data.Select(x => x.EixoY));
+        Assert.Equal(new object[] { 50m }, selecionado[1].Data.Select(x => x.EixoY));
 
         var semParametro = (List<Proxy_Chart>)repository.GerencialPontoEquilibrioLucroXDespesa(Filtro());
         Assert.Equal(new object[] { 70m, 70m }, semParametro[1].Data.Select(x => x.EixoY));
@@ -206,6 +211,10 @@ public class DashboardTests
         var formas = (List<Proxy_ChartPie>)repository.VendasFormasPgto(filtro);
         Assert.Equal(new[] { ("Cartao - VISA", 9.5m), ("Dinheiro", 90m) }, formas.Select(x => (x.Item, x.Valor)));
 
+        // vendas que somam zero: 0% e não divisão por zero
+        repository.AddOrUpdatePayload(JsonConvert.SerializeObject(new[] { Venda("Z1", "EMP-ZERO", "2026-11-02 08:00", "LOJ", "Brinde", "Brindes", 1, 0, "F1", "DIN") }));
+        Assert.Equal("0%", ((List<Proxy_ChartPie>)repository.VendasTotalizadas(Filtro("EMP-ZERO"))).Single().Label);
+
         Assert.Equal(15m, repository.ValorVendasCombustivel(Filtro(), 1));
         Assert.Equal(7.5m, repository.ValorVendasCombustivel(Filtro(), 1, true));
         Assert.Equal(0m, repository.ValorVendasCombustivel(Filtro(), 99, true));
@@ -267,7 +276,8 @@ public class DashboardTests
             new { Id = 1, EmpresaId = "EMP-TIT", DataMovimento = DateTime.Parse("2026-11-02"), Tipo = "R", DocInfo_Id = "BOL", DocInfo_Nome = "Boleto", DocInfo_InfoAdicional = "", Situacao = "Q", Valor = 100m },
             new { Id = 2, EmpresaId = "EMP-TIT", DataMovimento = DateTime.Parse("2026-11-03"), Tipo = "R", DocInfo_Id = "BOL", DocInfo_Nome = "Boleto", DocInfo_InfoAdicional = "", Situacao = "B", Valor = 40m },
             new { Id = 3, EmpresaId = "EMP-TIT", DataMovimento = DateTime.Parse("2026-11-04"), Tipo = "R", DocInfo_Id = "CHQ", DocInfo_Nome = "Cheque", DocInfo_InfoAdicional = "Banco X", Situacao = "Q", Valor = 60m },
-            new { Id = 4, EmpresaId = "EMP-TIT", DataMovimento = DateTime.Parse("2026-11-04"), Tipo = "P", DocInfo_Id = "BOL", DocInfo_Nome = "Boleto", DocInfo_InfoAdicional = "", Situacao = "Q", Valor = 500m }
+            new { Id = 4, EmpresaId = "EMP-TIT", DataMovimento = DateTime.Parse("2026-11-04"), Tipo = "P", DocInfo_Id = "BOL", DocInfo_Nome = "Boleto", DocInfo_InfoAdicional = "", Situacao = "Q", Valor = 500m },
+            new { Id = 5, EmpresaId = "EMP-TIT", DataMovimento = DateTime.Parse("2026-11-04"), Tipo = "D", DocInfo_Id = "BOL", DocInfo_Nome = "Boleto", DocInfo_InfoAdicional = "", Situacao = "Q", Valor = 0m }
         }));
         var filtro = Filtro("EMP-TIT");
         filtro.TipoAcao = "R";
@@ -281,6 +291,10 @@ public class DashboardTests
         var detalhes = (List<Proxy_ChartPie>)repository.TituloDetalhes(filtro);
         Assert.Equal(new[] { ("BOL", "Boleto", 100m), ("CHQ", "Cheque - Banco X", 60m) }, detalhes.OrderBy(x => x.Id).Select(x => (x.Id, x.Item, x.Valor)));
         Assert.Equal($"{62.5m}%", detalhes.Single(x => x.Id == "BOL").Label);
+
+        // títulos que somam zero: 0% e não divisão por zero
+        filtro.TipoAcao = "D";
+        Assert.Equal("0%", ((List<Proxy_ChartPie>)repository.TituloDetalhes(filtro)).Single().Label);
     }
 
     [Fact]

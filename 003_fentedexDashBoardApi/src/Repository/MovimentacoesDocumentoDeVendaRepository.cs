@@ -101,11 +101,14 @@ namespace FenteDex.DashBoard.Api.Repository
             DateTime dtInicial = filter.DataInicial.ToDateTime();
             DateTime dtFinal = filter.DataFinal.ToDateTime().AddHours(23).AddMinutes(59).AddSeconds(59);
 
+            DateTime dtSelecionada = DateTime.ParseExact(filter.ParametroId, "dd/MM/yyyy", null);
+
             using var planoConta = new MovimentacoesPlanoDeContaRepository();
 
             var movimentacao = SearchAll(a =>
                                          a.Situacao == -1 &&
                                          a.DataMovimento >= dtInicial && a.DataMovimento <= dtFinal &&
+                                         a.DataMovimento.Date == dtSelecionada &&
                                          (string.IsNullOrEmpty(filter.EmpresaId) ? true : a.EmpresaId == filter.EmpresaId));
 
             List<Proxy_Chart> charts = new()
@@ -291,7 +294,7 @@ namespace FenteDex.DashBoard.Api.Repository
             charts.ForEach(a =>
             {
                 a.ValorTotal = valorTotal;
-                a.Label = $"{Math.Round(((a.Valor * 100) / valorTotal), 3)}%";
+                a.Label = $"{(valorTotal == 0 ? 0 : Math.Round(((a.Valor * 100) / valorTotal), 3))}%";
             });
 
             return charts;
@@ -322,7 +325,7 @@ namespace FenteDex.DashBoard.Api.Repository
             charts.ForEach(a =>
             {
                 a.ValorTotal = valorTotal;
-                a.Label = $"{Math.Round(((a.Valor * 100) / valorTotal), 3)}%";
+                a.Label = $"{(valorTotal == 0 ? 0 : Math.Round(((a.Valor * 100) / valorTotal), 3))}%";
             });
 
             return charts;
@@ -420,7 +423,7 @@ namespace FenteDex.DashBoard.Api.Repository
             charts.ForEach(a => 
             { 
                 a.ValorTotal = valorTotal; 
-                a.Label = $"{Math.Round(((a.Valor * 100) / valorTotal), 3)}%";
+                a.Label = $"{(valorTotal == 0 ? 0 : Math.Round(((a.Valor * 100) / valorTotal), 3))}%";
             });
 
             return charts;
@@ -453,7 +456,7 @@ namespace FenteDex.DashBoard.Api.Repository
             charts.ForEach(a =>
             {
                 a.ValorTotal = valorTotal;
-                a.Label = $"{Math.Round(((a.Valor * 100) / valorTotal), 3)}%";
+                a.Label = $"{(valorTotal == 0 ? 0 : Math.Round(((a.Valor * 100) / valorTotal), 3))}%";
             });
 
             return charts;

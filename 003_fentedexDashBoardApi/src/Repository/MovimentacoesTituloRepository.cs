@@ -91,7 +91,7 @@ namespace FenteDex.DashBoard.Api.Repository
             gridData.ForEach(a =>
             {
                 a.ValorTotal = valorTotal;
-                a.Label = $"{Math.Round((a.Valor * 100) / valorTotal, 3)}%";
+                a.Label = $"{(valorTotal == 0 ? 0 : Math.Round((a.Valor * 100) / valorTotal, 3))}%";
             });
 
             return gridData;

@@ -22,7 +22,8 @@ namespace FenteDex.DashBoard.Api.Repository.Services
         public SubscriberServices(IServiceScopeFactory scopefactory)
         {
             _logger = LogManager.GetLogger(this.GetType().FullName);
-            _serviceProvider = scopefactory.CreateScope().ServiceProvider;
+            using IServiceScope scope = scopefactory.CreateScope();
+            _serviceProvider = scope.ServiceProvider;
             _sessionInfo = _serviceProvider.GetService<ISessionInfo>();
         }
 
