@@ -45,6 +45,12 @@ public class MqApiTests(MqDatabase database)
 
         await using var anonimo = await database.ConnectAsync("segurancahub", null);
         await MqDatabase.WaitUntil(() => anonimo.State == HubConnectionState.Disconnected);
+
+        // a conexão que não se pôde salvar (empresas além da coluna) é abortada, não fica aberta sem registro
+        await using var semRegistro = new HubConnectionBuilder().WithUrl($"{MqDatabase.Config.Tenant.UrlMq}/segurancahub",
+            o => { o.Headers["clienteid"] = "SEM-REGISTRO"; o.Headers["empresas"] = string.Join(";", Enumerable.Range(0, 100).Select(i => $"{i:00000000000000}")); }).Build();
+        await semRegistro.StartAsync();
+        await MqDatabase.WaitUntil(() => semRegistro.State == HubConnectionState.Disconnected);
     }
 
     [Fact]
@@ -100,6 +106,10 @@ public class MqApiTests(MqDatabase database)
         await acesso.InvokeAsync("VerificarAcessoAtivo", "TODOS");
         Assert.Equal("TODOS", await Le(noOutro));
         Assert.Equal("TODOS", await Le(noAcesso));
+
+        // acesso sem conexão: a verificação é abortada com a conexão de quem informou
+        await Record.ExceptionAsync(() => outro.InvokeAsync("AcessoAtivo", "ACESSO-DESCONHECIDO"));
+        await MqDatabase.WaitUntil(() => outro.State == HubConnectionState.Disconnected);
     }
 
     [Fact]

@@ -108,6 +108,7 @@ namespace FenteDex.MQ.Api.Hubs
             catch (Exception ex)
             {
                 Logger.Error(ex, "OnConnectedAsync(" + this.GetInfoLog() + ")");
+                Context.Abort();
             }
         }
 

@@ -11,7 +11,7 @@ namespace FenteDex.MQ.Api.Hubs
         {
             Logger.Info($"Acesso ativo informado: '{acessoId}'");
             var client = Clients.Group(acessoId);
-            if (client != null)
+            if (!string.IsNullOrEmpty(conexaoRepository.GetConnectionId(acessoId, Tipo)))
             {
                 Logger.Info($"Verificação de acesso enviada!\nAcesso: '{acessoId}'");
                 await client.VerificarAcessoAtivo(acessoId);

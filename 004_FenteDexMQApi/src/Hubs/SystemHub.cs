@@ -23,16 +23,16 @@ namespace FenteDex.MQ.Api.Hubs
             }
             return false;
         }
-        public void StatusEmpresa(EmpresaStatus status)
+        public async Task StatusEmpresa(EmpresaStatus status)
         {
             try
             {
                 var conId = conexaoRepository.GetConnectionId(status.Id, Tipo);
                 if (!string.IsNullOrEmpty(conId))
                 {
-                    Clients.Client(conId).StatusEmpresa(status);
+                    await Clients.Client(conId).StatusEmpresa(status);
+                    Logger.Info($"Status da empresa atualizado!\nEmpresa: {status.Id}, Status: {status}");
                 }
-                Logger.Info($"Status da empresa atualizado!\nEmpresa: {status.Id}, Status: {status}");
             }
             catch (Exception ex)
             {
