@@ -199,7 +199,7 @@ namespace FenteDex.EFLibrary.BaseObjects
                                     text = text.Replace("{db_name_hfr}", config.Tenant.DbNameHfr);
 
 
-                                    if (text.EndsWith("GO"))
+                                    if (Regex.IsMatch(text, @"(^|\n)\s*GO$"))
                                     {
                                         text = text.Remove(text.Length - 2);
                                     }
