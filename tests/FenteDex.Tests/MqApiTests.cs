@@ -47,9 +47,8 @@ public class MqApiTests(MqDatabase database)
         await MqDatabase.WaitUntil(() => anonimo.State == HubConnectionState.Disconnected);
 
         // a conexão que não se pôde salvar (empresas além da coluna) é abortada, não fica aberta sem registro
-        await using var semRegistro = new HubConnectionBuilder().WithUrl($"{MqDatabase.Config.Tenant.UrlMq}/segurancahub",
-            o => { o.Headers["clienteid"] = "SEM-REGISTRO"; o.Headers["empresas"] = string.Join(";", Enumerable.Range(0, 100).Select(i => $"{i:00000000000000}")); }).Build();
-        await semRegistro.StartAsync();
+        await using var semRegistro = await database.ConnectAsync("segurancahub", "SEM-REGISTRO",
+            empresas: string.Join(";", Enumerable.Range(0, 100).Select(i => $"{i:00000000000000}")));
         await MqDatabase.WaitUntil(() => semRegistro.State == HubConnectionState.Disconnected);
     }
 

@@ -73,7 +73,7 @@ public class MqDatabase
     /// <summary>
     /// A SignalR client of the hub; with a clienteid it returns once the hub has stored its connection.
     /// </summary>
-    public async Task<HubConnection> ConnectAsync(string hub, string clienteid, string tipo = null)
+    public async Task<HubConnection> ConnectAsync(string hub, string clienteid, string tipo = null, string empresas = null)
     {
         await StartApiAsync();
         var connection = new HubConnectionBuilder()
@@ -82,6 +82,8 @@ public class MqDatabase
                 o.Headers["app"] = "teste.exe";
                 if (clienteid != null)
                     o.Headers["clienteid"] = clienteid;
+                if (empresas != null)
+                    o.Headers["empresas"] = empresas;
             })
             .Build();
         await connection.StartAsync();
